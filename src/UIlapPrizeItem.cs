@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class UIlapPrizeItem : MonoBehaviour {
+
+	public UILabel cashLabel;
+
+	public void SetPrize(int prize) {
+		NGUITools.SetActive(gameObject, true);
+		cashLabel.text = "+$"+prize.ToString();
+	}
+	
+	public void Clear() {
+		NGUITools.SetActive(gameObject, false);
+	}
+}
