@@ -75,7 +75,7 @@ public class ArenaInputController : CarController {
 		// Only tilt steering is clamped. Keyboard and HUD input can sum past ±1.
 		steerInput = Input.GetAxisRaw (steerAxis) + HUD.steerInput;
 			
-		if (controlScheme == controlscheme.tilt) {  
+		if (controlScheme == controlscheme.tiltSteering) {  
 			steerInput += Mathf.Clamp(Input.acceleration.x, -1, 1);
 			steerInput *= steeringSensitivity;
 			steerInput *= optionsSteeringSensitivity;
