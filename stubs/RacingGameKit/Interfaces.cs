@@ -19,6 +19,7 @@ namespace RacingGameKit.Interfaces
     {
         void ApplyDrive(float Throttle, float Brake, bool HandBrake);
         void ApplySteer(float Steer);
+        bool IsBraking { set; }
     }
 }
 

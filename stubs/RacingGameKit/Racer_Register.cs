@@ -74,6 +74,7 @@ public class Racer_Register : MonoBehaviour
         {
             if (!((Behaviour)c).enabled) continue;
             IRGKCarController input = (IRGKCarController)c;
+            input.IsBraking = RacerDetail.RacerFinished;
             if (RacerDetail.RacerFinished)
             {
                 input.ApplyDrive(0f, 1f, false);

@@ -120,7 +120,7 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public int width, height;
-        Texture2D() { }
+        public Texture2D() { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }

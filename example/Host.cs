@@ -1,0 +1,272 @@
+// Does what Unity does for the game and no more: builds each scene that the code loads from
+// data/game.json (the objects, the inspector's values, the fields wired as in the scene),
+// runs the player loop, and takes the commands of a player (wait, send, show, quit).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using UnityEngine;
+
+public static class Host
+{
+    static JsonElement data;
+    static Dictionary<Type, Component> shared;
+    static Dictionary<string, GameObject> named;
+
+    // widgets and engine parts get an object of their own for every field; game components are
+    // one object a type, shared by every field that refers to that type
+    static readonly Type[] ownPerField = { typeof(UIRect), typeof(UIButton), typeof(UITweener), typeof(UIProgressBar),
+        typeof(UIScrollView), typeof(UIGrid), typeof(UITable), typeof(UICenterOnChild), typeof(UISpriteAnimation) };
+
+    public static void Boot()
+    {
+        string path = Path.Combine(AppContext.BaseDirectory, "data", "game.json");
+        data = JsonDocument.Parse(File.ReadAllText(path)).RootElement;
+        Engine.Reset();
+        shared = new Dictionary<Type, Component>();
+        Application.levels = data.GetProperty("levels").EnumerateArray().Select(e => e.GetString()).ToList();
+        Application.sceneBuilder = BuildScene;
+        Engine.BeginBuild();
+        BuildScene(Application.levels[0]);
+        Engine.EndBuild();
+        Engine.Step();
+    }
+
+    public static bool Command(string line, TextWriter output)
+    {
+        string[] word = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+        if (word.Length == 0) return true;
+        switch (word[0])
+        {
+            case "wait":
+                Engine.Run(float.Parse(word[1], System.Globalization.CultureInfo.InvariantCulture));
+                break;
+            case "send":
+                GameObject target = GameObject.Find(word[1]);
+                if (target == null) output.WriteLine("no object " + word[1]);
+                else target.SendMessage(word[2], word.Length > 3 ? Argument(word[3]) : null);
+                Engine.Step();
+                break;
+            case "show":
+                Show(output);
+                break;
+            case "quit":
+                PlayerPrefs.Save();
+                return false;
+            default:
+                output.WriteLine("commands: wait SECONDS | send OBJECT METHOD [ARG] | show | quit");
+                break;
+        }
+        return true;
+    }
+
+    static object Argument(string text)
+    {
+        if (int.TryParse(text, out int i)) return i;
+        if (float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f)) return f;
+        if (bool.TryParse(text, out bool b)) return b;
+        return text;
+    }
+
+    // the screen: every open root object and the text of its labels
+    public static void Show(TextWriter output)
+    {
+        foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+        {
+            var labels = root.GetComponentsInChildren<UILabel>().Where(l => l.enabled && !string.IsNullOrEmpty(l.text)).ToList();
+            if (labels.Count == 0) continue;
+            output.WriteLine("[" + root.name + "]");
+            foreach (UILabel label in labels)
+                output.WriteLine("  " + PathOf(label.transform, root) + ": " + label.text.Replace("\n", " / "));
+        }
+    }
+
+    static string PathOf(Transform t, Transform root)
+    {
+        return t == root || t.parent == null ? t.name : PathOf(t.parent, root) + "/" + t.name;
+    }
+
+    // builds the objects that data/game.json lists for the scene, then wires their fields
+    static void BuildScene(string scene)
+    {
+        named = new Dictionary<string, GameObject>();
+        if (!data.GetProperty("scenes").TryGetProperty(scene, out JsonElement objects)) return;
+        var created = new List<Component>();
+        foreach (JsonElement spec in objects.EnumerateArray()) Create(spec, null, created);
+        foreach (Component c in created) Wire(c, Values(c.GetType()));
+    }
+
+    static void Create(JsonElement spec, Transform parent, List<Component> created)
+    {
+        var go = new GameObject(spec.GetProperty("name").GetString());
+        if (parent != null) go.transform.parent = parent;
+        named[go.name] = go;
+        if (spec.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
+        if (spec.TryGetProperty("components", out JsonElement components))
+            foreach (JsonElement name in components.EnumerateArray())
+            {
+                Component c = go.AddComponent(GameType(name.GetString()));
+                if (!shared.ContainsKey(c.GetType())) shared[c.GetType()] = c;
+                created.Add(c);
+            }
+        if (spec.TryGetProperty("children", out JsonElement children))
+            foreach (JsonElement child in children.EnumerateArray()) Create(child, go.transform, created);
+        if (spec.TryGetProperty("inactive", out JsonElement inactive) && inactive.GetBoolean()) go.SetActive(false);
+        if (spec.TryGetProperty("prefab", out JsonElement prefab) && prefab.GetBoolean()) Engine.MakePrefab(go);
+    }
+
+    static Type GameType(string name)
+    {
+        return typeof(gameManager).Assembly.GetTypes().First(t => t.FullName == name || t.Name == name);
+    }
+
+    static JsonElement? Values(Type type)
+    {
+        for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            if (data.GetProperty("values").TryGetProperty(t.Name, out JsonElement v)) return v;
+        return null;
+    }
+
+    // the fields the inspector shows: public or [SerializeField], not hidden, not static
+    static IEnumerable<FieldInfo> Serialized(Type type)
+    {
+        var fields = new List<FieldInfo>();
+        for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(HideInInspector))
+                    && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly) fields.Add(f);
+        return fields;
+    }
+
+    // fills an object's fields from its values in the data, then gives every field still empty
+    // what Unity's serializer or the scene would: widgets, shared components, empty arrays
+    static void Wire(object target, JsonElement? values, int depth = 0)
+    {
+        var component = target as Component;
+        var taken = new HashSet<Type>();
+        foreach (FieldInfo f in Serialized(target.GetType()))
+        {
+            if (values.HasValue && values.Value.TryGetProperty(f.Name, out JsonElement v))
+            {
+                f.SetValue(target, Convert(v, f.FieldType, component, f.Name, depth));
+                continue;
+            }
+            if (f.GetValue(target) != null) continue;
+            object made = Default(f.FieldType, component, f.Name, depth, taken);
+            if (made != null) f.SetValue(target, made);
+        }
+    }
+
+    static object Default(Type type, Component owner, string name, int depth, HashSet<Type> taken)
+    {
+        if (type == typeof(string)) return "";
+        if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+        if (owner == null || depth > 6) return Serializable(type) ? Make(type, null, depth) : null;
+        if (type == typeof(GameObject)) return Child(owner, name).gameObject;
+        if (type == typeof(Transform)) return Child(owner, name);
+        if (typeof(Texture).IsAssignableFrom(type) || typeof(Material).IsAssignableFrom(type)) return Activator.CreateInstance(type);
+        if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+        {
+            if (ownPerField.Any(w => w.IsAssignableFrom(type)) || type.Namespace == "UnityEngine")
+                return Child(owner, name).gameObject.AddComponent(type);
+            // a second field of the same type on one object is another object of the scene
+            bool twin = !taken.Add(type);
+            if (!twin && shared.TryGetValue(type, out Component one)) return one;
+            var go = new GameObject(twin ? name : type.Name);
+            go.AddComponent<doNotDestroyOnLoad>();
+            Component c = go.AddComponent(type);
+            if (!twin) shared[type] = c;
+            Wire(c, Values(type), depth + 1);
+            return c;
+        }
+        return Serializable(type) ? Make(type, null, depth) : null;
+    }
+
+    static bool Serializable(Type type)
+    {
+        return type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type);
+    }
+
+    static Transform Child(Component owner, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = owner.transform;
+        return go.transform;
+    }
+
+    static object Make(Type type, JsonElement? values, int depth)
+    {
+        object o = Activator.CreateInstance(type, true);
+        Wire(o, values, depth + 1);
+        return o;
+    }
+
+    // a value of the data as the field's type
+    static object Convert(JsonElement v, Type type, Component owner, string name, int depth)
+    {
+        if (v.ValueKind == JsonValueKind.Null) return null;
+        if (v.ValueKind == JsonValueKind.String && v.GetString().StartsWith("@"))
+        {
+            GameObject go = named[v.GetString().Substring(1)];
+            return type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : (object)go.GetComponent(type);
+        }
+        if (type == typeof(string)) return v.GetString();
+        if (type == typeof(int)) return v.GetInt32();
+        if (type == typeof(float)) return v.GetSingle();
+        if (type == typeof(bool)) return v.GetBoolean();
+        if (type.IsEnum) return v.ValueKind == JsonValueKind.String ? Enum.Parse(type, v.GetString()) : Enum.ToObject(type, v.GetInt32());
+        MethodInfo implicitFrom = type.GetMethods(BindingFlags.Public | BindingFlags.Static)
+            .FirstOrDefault(m => m.Name == "op_Implicit" && m.ReturnType == type && m.GetParameters()[0].ParameterType.IsPrimitive);
+        if (implicitFrom != null && v.ValueKind != JsonValueKind.Object && v.ValueKind != JsonValueKind.Array)
+            return implicitFrom.Invoke(null, new[] { Convert(v, implicitFrom.GetParameters()[0].ParameterType, owner, name, depth) });
+        if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+        {
+            Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+            var items = v.EnumerateArray().Select((e, i) => Convert(e, element, owner, name + i, depth)).ToList();
+            IList list = type.IsArray ? Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(type);
+            for (int i = 0; i < items.Count; i++) { if (type.IsArray) list[i] = items[i]; else list.Add(items[i]); }
+            return list;
+        }
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            Component c = Child(owner, name).gameObject.AddComponent(type);
+            Wire(c, Merge(Values(type), v), depth + 1);
+            return c;
+        }
+        if (type.IsValueType && v.ValueKind == JsonValueKind.Array)
+        {
+            object boxed = Activator.CreateInstance(type);
+            var fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public);
+            int i = 0;
+            foreach (JsonElement e in v.EnumerateArray()) fields[i].SetValue(boxed, Convert(e, fields[i++].FieldType, owner, name, depth));
+            return boxed;
+        }
+        if (type.IsValueType)
+        {
+            object boxed = Activator.CreateInstance(type);
+            foreach (JsonProperty p in v.EnumerateObject())
+            {
+                FieldInfo f = type.GetField(p.Name);
+                f.SetValue(boxed, Convert(p.Value, f.FieldType, owner, name, depth));
+            }
+            return boxed;
+        }
+        object o = Activator.CreateInstance(type, true);
+        Wire(o, v, depth + 1);
+        return o;
+    }
+
+    // an array element's own values over the values of its type
+    static JsonElement? Merge(JsonElement? typeValues, JsonElement own)
+    {
+        if (!typeValues.HasValue) return own;
+        var merged = new Dictionary<string, JsonElement>();
+        foreach (JsonProperty p in typeValues.Value.EnumerateObject()) merged[p.Name] = p.Value;
+        foreach (JsonProperty p in own.EnumerateObject()) merged[p.Name] = p.Value;
+        return JsonSerializer.SerializeToElement(merged);
+    }
+}
