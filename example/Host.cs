@@ -29,6 +29,7 @@ public static class Host
         shared = new Dictionary<Type, Component>();
         Application.levels = data.GetProperty("levels").EnumerateArray().Select(e => e.GetString()).ToList();
         Application.sceneBuilder = BuildScene;
+        foreach (JsonProperty product in data.GetProperty("store").EnumerateObject()) GoogleIAB.catalog[product.Name] = product.Value.GetString();
         Engine.BeginBuild();
         BuildScene(Application.levels[0]);
         Engine.EndBuild();
@@ -45,9 +46,13 @@ public static class Host
                 Engine.Run(float.Parse(word[1], System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "send":
-                GameObject target = GameObject.Find(word[1]);
-                if (target == null) output.WriteLine("no object " + word[1]);
-                else target.SendMessage(word[2], word.Length > 3 ? Argument(word[3]) : null);
+                // an object's name may hold spaces ("Game Manager"): the longest name found wins
+                string[] part = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                int k = part.Length - 1;
+                while (k > 1 && GameObject.Find(string.Join(" ", part, 1, k - 1)) == null) k--;
+                GameObject target = k > 1 ? GameObject.Find(string.Join(" ", part, 1, k - 1)) : null;
+                if (target == null || k >= part.Length) output.WriteLine("no object in: " + line);
+                else target.SendMessage(part[k], k + 1 < part.Length ? Argument(string.Join(" ", part, k + 1, part.Length - k - 1)) : null);
                 Engine.Step();
                 break;
             case "show":
@@ -97,6 +102,10 @@ public static class Host
         var created = new List<Component>();
         foreach (JsonElement spec in objects.EnumerateArray()) Create(spec, null, created);
         foreach (Component c in created) Wire(c, Values(c.GetType()));
+        // the main scene holds the game's screens and managers, which live on through every scene
+        if (scene == "main")
+            foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+                UnityEngine.Object.DontDestroyOnLoad(root.gameObject);
     }
 
     static void Create(JsonElement spec, Transform parent, List<Component> created)
@@ -136,8 +145,8 @@ public static class Host
         var fields = new List<FieldInfo>();
         for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(HideInInspector))
-                    && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly) fields.Add(f);
+                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
+                    fields.Add(f);
         return fields;
     }
 
@@ -147,6 +156,9 @@ public static class Host
     {
         var component = target as Component;
         var taken = new HashSet<Type>();
+        if (component != null && values.HasValue && values.Value.TryGetProperty("$components", out JsonElement extra))
+            foreach (JsonElement name in extra.EnumerateArray())
+                if (component.GetComponent(GameType(name.GetString())) == null) component.gameObject.AddComponent(GameType(name.GetString()));
         foreach (FieldInfo f in Serialized(target.GetType()))
         {
             if (values.HasValue && values.Value.TryGetProperty(f.Name, out JsonElement v))
@@ -155,7 +167,8 @@ public static class Host
                 continue;
             }
             if (f.GetValue(target) != null) continue;
-            object made = Default(f.FieldType, component, f.Name, depth, taken);
+            // a hidden field is saved by Unity but set by no one in the scene: plain defaults only
+            object made = Default(f.FieldType, f.IsDefined(typeof(HideInInspector)) ? null : component, f.Name, depth, taken);
             if (made != null) f.SetValue(target, made);
         }
     }
@@ -213,6 +226,12 @@ public static class Host
         {
             GameObject go = named[v.GetString().Substring(1)];
             return type == typeof(GameObject) ? go : type == typeof(Transform) ? go.transform : (object)go.GetComponent(type);
+        }
+        if ((type == typeof(GameObject) || type == typeof(Transform)) && v.ValueKind == JsonValueKind.Object)
+        {
+            Transform child = Child(owner, name);
+            foreach (JsonElement c in v.GetProperty("$components").EnumerateArray()) child.gameObject.AddComponent(GameType(c.GetString()));
+            return type == typeof(GameObject) ? child.gameObject : (object)child;
         }
         if (type == typeof(string)) return v.GetString();
         if (type == typeof(int)) return v.GetInt32();

@@ -234,10 +234,10 @@ public class preferencesManager : MonoBehaviour
         // default rather than zeroing it.
         for (int i = 0; i < gm.bots.Length; i++)
         {
-            int points2015 = ObscuredPrefs.GetInt("botPoints2015" + i);
+            int points2015 = PlayerPrefs.GetInt("botPoints2015" + i);
 
             if (points2015 != 0)
-                gm.bots[i].points2015 = ObscuredPrefs.GetInt("botPoints2015" + i);
+                gm.bots[i].points2015 = PlayerPrefs.GetInt("botPoints2015" + i);
 
             int value = 0;
 

@@ -10,7 +10,7 @@ public class StartTests
         Assert.True(gm.mainmenu.gameObject.activeInHierarchy);
         Assert.Equal(RaceType.inactive, gm.raceMode);
         Assert.Equal("menu", Application.loadedLevelName);
-        Assert.Contains(((int)gameManager.credits).ToString("N0"), Boot.Screen());
+        Assert.Contains("UIheader/credits: $" + ((int)gameManager.credits).ToString("N0"), Boot.Screen());
         Assert.Empty(Engine.errors);
     }
 
@@ -20,10 +20,12 @@ public class StartTests
         gameManager gm = Boot.Fresh();
         gameManager.credits = 12345;
         gm.cars[0].teamColorID = 4;
+        gm.bots[2].points2015 = 77;
         gm.prefs.SaveGame();
         gm = Boot.Start();
         Assert.Equal(12345, (int)gameManager.credits);
         Assert.Equal(4, gm.cars[0].teamColorID);
+        Assert.Equal(77, gm.bots[2].points2015);
     }
 
     [Fact]

@@ -57,7 +57,7 @@ public static class PhotonNetwork
 			}
 			connectionStateDetailed = PeerState.ConnectedToMaster;
 			Send("OnConnectedToPhoton");
-			ArriveOnMaster();
+			if (connectionStateDetailed == PeerState.ConnectedToMaster) ArriveOnMaster();
 		});
 		return true;
 	}
@@ -102,7 +102,7 @@ public static class PhotonNetwork
 			room = null;
 			connectionStateDetailed = PeerState.ConnectedToMaster;
 			Send("OnLeftRoom");
-			ArriveOnMaster();
+			if (connectionStateDetailed == PeerState.ConnectedToMaster) ArriveOnMaster();
 		});
 		return true;
 	}

@@ -48,7 +48,6 @@ public class Racer_Register : MonoBehaviour
     void Awake()
     {
         RacerDetail = new Racer_Detail { register = this, RacerName = name };
-        closestPoint = null;
     }
 
     void OnDestroy()

@@ -109,8 +109,14 @@ namespace UnityEngine
             foreach (Transform ch in go.transform) MakePrefab(ch.gameObject);
         }
 
+        // the application quits (OnDisable and OnDestroy reach the live scripts, prefs are saved)
+        // and starts anew with no objects
         public static void Reset()
         {
+            foreach (var g in objects.ToArray())
+                foreach (var c in g.components.ToArray())
+                    if (c is MonoBehaviour b && !b.destroyed && b.awoken) { Deactivate(b); Send(b, "OnDestroy"); }
+            if (PlayerPrefs.dirty) PlayerPrefs.Save();
             foreach (var g in objects)
             {
                 g.destroyed = true;
