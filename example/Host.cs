@@ -99,16 +99,17 @@ public static class Host
     {
         named = new Dictionary<string, GameObject>();
         if (!data.GetProperty("scenes").TryGetProperty(scene, out JsonElement objects)) return;
-        var created = new List<Component>();
+        var created = new List<(Component, JsonElement?)>();
         foreach (JsonElement spec in objects.EnumerateArray()) Create(spec, null, created);
-        foreach (Component c in created) Wire(c, Values(c.GetType()));
+        foreach (var (c, own) in created) Wire(c, own.HasValue ? Merge(Values(c.GetType()), own.Value) : Values(c.GetType()));
         // the main scene holds the game's screens and managers, which live on through every scene
         if (scene == "main")
             foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
                 UnityEngine.Object.DontDestroyOnLoad(root.gameObject);
     }
 
-    static void Create(JsonElement spec, Transform parent, List<Component> created)
+    // an object of the scene; its "values" (by component type) go over the values of the types
+    static void Create(JsonElement spec, Transform parent, List<(Component, JsonElement?)> created)
     {
         var go = new GameObject(spec.GetProperty("name").GetString());
         if (parent != null) go.transform.parent = parent;
@@ -119,7 +120,9 @@ public static class Host
             {
                 Component c = go.AddComponent(GameType(name.GetString()));
                 if (!shared.ContainsKey(c.GetType())) shared[c.GetType()] = c;
-                created.Add(c);
+                JsonElement own = default;
+                bool hasOwn = spec.TryGetProperty("values", out JsonElement values) && values.TryGetProperty(name.GetString(), out own);
+                created.Add((c, hasOwn ? own : (JsonElement?)null));
             }
         if (spec.TryGetProperty("children", out JsonElement children))
             foreach (JsonElement child in children.EnumerateArray()) Create(child, go.transform, created);
