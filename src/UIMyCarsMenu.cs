@@ -148,7 +148,7 @@ public class UIMyCarsMenu : MonoBehaviour
         // Unsubscribe first so a repeat popup result cannot charge twice.
         gm.popup.callback = null;
 
-        if (button == popupBtn.ok)
+        if (button == popupBtn.yes)
         {
             // Credits drop by the full price here, with no affordability check in this handler.
             gameManager.credits -= gm.cars[0].price;
@@ -180,7 +180,7 @@ public class UIMyCarsMenu : MonoBehaviour
     {
         gm.popup.callback = null;
 
-        if (button == popupBtn.ok)
+        if (button == popupBtn.yes)
         {
             gameManager.credits -= gm.cars[1].price;
             gm.cars[1].purchased = true;
@@ -211,7 +211,7 @@ public class UIMyCarsMenu : MonoBehaviour
     {
         gm.popup.callback = null;
 
-        if (button == popupBtn.ok)
+        if (button == popupBtn.yes)
         {
             gameManager.credits -= gm.cars[2].price;
             gm.cars[2].purchased = true;

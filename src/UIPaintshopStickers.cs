@@ -112,7 +112,7 @@ public class UIPaintshopStickers : MonoBehaviour {
 	void ConfirmationCallback(popupBtn button, int callbackID) {
 		// Cleared before handling so the popup cannot call back into this screen twice.
 		gm.popup.callback = null;
-		if(button == popupBtn.positive) {
+		if(button == popupBtn.yes) {
 			StickerDatabase.Sticker hoodSticker = StickerDatabase.Instance.hoods[selectionId];
 			// Only the price is deducted; affordability was shown to the player when the popup
 			// opened.

@@ -231,7 +231,7 @@ public class UIRepairShop : MonoBehaviour {
 	void purchaseRepairs(popupBtn button, int callbackID) {
 		// Cleared first so that a later popup cannot invoke this purchase.
 		gm.popup.callback = null;
-		if(button == popupBtn.positive) {
+		if(button == popupBtn.yes) {
 			// The cost is recalculated at confirm time from the current selection.
 			int cost = getCost(selectedItem);
 			gameManager.credits -= cost;

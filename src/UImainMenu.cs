@@ -256,8 +256,8 @@ public class UImainMenu : MonoBehaviour {
 	void popupCallback(popupBtn button, int trackID) {
 		// The callback is cleared before anything else, so one popup answer is handled only once.
 		gm.trackConfirmPopup.callback=null;
-		if(button==popupBtn.ok) {
-			// ok buys the track: the price comes out of credits, the purchase is saved, and the
+		if(button==popupBtn.yes) {
+			// yes buys the track: the price comes out of credits, the purchase is saved, and the
 			// menu is redrawn. alt goes to qualifying instead.
 			gameManager.credits-=gm.tracks[trackID-1].price;
 			gm.tracks[trackID-1].purchased=true; 

@@ -58,7 +58,7 @@ public static class VideoAds
         if (result == ShowResult.Finished)
         {
             gameManager.credits += reward;
-            gameManager.Instance.StartCoroutine("BuyCashAudioSequence");
+            PurchaseManager.Instance.StartCoroutine("BuyCashAudioSequence");
 
             gameManager.Instance.header.RefreshMenuText();
             gameManager.Instance.prefs.SaveGame();

@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIScrollView, SpringPanel and UICenterOnChild (NGUI UI library, not available
 // here): a scrolled panel moves its transform.localPosition and shifts its clipOffset the opposite
-// way, so the visible window stays where it is; springs move over game time and call back when done.
+// way, so the visible window stays where it is; springs move over game time and call back when done,
+// and a strip come to rest has its UICenterOnChild report the item now centred.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -88,6 +89,9 @@ public class SpringPanel : MonoBehaviour
 			panel.clipOffset = new Vector2(panel.clipOffset.x - (after.x - before.x), panel.clipOffset.y - (after.y - before.y));
 		if (!arrived) return;
 		enabled = false;
+		// the strip has come to rest: its centring child reports the item now in the centre
+		UICenterOnChild center = GetComponentInChildren<UICenterOnChild>();
+		if (center != null) center.Settled();
 		if (onFinished != null) onFinished();
 	}
 }
@@ -136,11 +140,11 @@ public class UICenterOnChild : MonoBehaviour
 		if (sv != null) sv.onDragFinished -= Recenter;
 	}
 
-	// Centres on the active child nearest the view centre.
-	public void Recenter()
+	// The active child nearest the view centre.
+	Transform Nearest()
 	{
 		UIPanel panel = FindPanel();
-		if (panel == null) return;
+		if (panel == null) return null;
 		Vector3 centre = new Vector3(panel.clipOffset.x, panel.clipOffset.y, 0f);
 		Transform best = null;
 		float bestDist = float.MaxValue;
@@ -151,7 +155,23 @@ public class UICenterOnChild : MonoBehaviour
 			float d = (PlaceIn(child, panel.transform) - centre).sqrMagnitude;
 			if (d < bestDist) { bestDist = d; best = child; }
 		}
+		return best;
+	}
+
+	// Centres on the active child nearest the view centre.
+	public void Recenter()
+	{
+		Transform best = Nearest();
 		if (best != null) CenterOn(best);
+	}
+
+	// The panel's spring has stopped: the child now in the centre is the centred one, reported when it changed.
+	public void Settled()
+	{
+		Transform best = Nearest();
+		if (best == null || best.gameObject == centered) return;
+		centered = best.gameObject;
+		if (onCenter != null) onCenter(centered);
 	}
 
 	// Springs the panel so target sits in the view centre, then reports it through onCenter.
