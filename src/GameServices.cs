@@ -57,6 +57,11 @@ public class GameServices : MonoBehaviour {
 
 	#region Methods
 	public void Submit() {
+		// Nothing is sent when services are turned off in settings, when not signed in, or in the
+		// editor.
+		if (!gameManager.Instance.settingsMenu.gameServices || !(PlayGameServices.isSignedIn()) || (Application.isEditor)) {
+			return;
+		}
 		CheckForAchievements();
 		SubmitLeaderboards();
 	}
@@ -90,6 +95,7 @@ public class GameServices : MonoBehaviour {
 		if(PhotonNetwork.connected) {
 			PhotonNetwork.player.SetGooglePlayID(gameManager.Instance.team.googlePlayId);
 		}
+		if (OnPlayerDataLoaded != null) OnPlayerDataLoaded(new PlayerData { playerId = i.playerId });
 	}
 	
 	#endregion
@@ -120,11 +126,6 @@ public class GameServices : MonoBehaviour {
 	}
 	
 	private void SubmitLeaderboards() {
-		// Nothing is sent when services are turned off in settings, when not signed in, or in the
-		// editor.
-		if (!gameManager.Instance.settingsMenu.gameServices || !(PlayGameServices.isSignedIn()) || (Application.isEditor)) {
-			return;
-		}
 		PlayGameServices.submitScore("YOUR_LEADERBOARD_ID_01",gameManager.Instance.team.points2015);
 		PlayGameServices.submitScore("YOUR_LEADERBOARD_ID_02",gameManager.Instance.team.season);
 		PlayGameServices.submitScore("YOUR_LEADERBOARD_ID_03",gameManager.Instance.team.mpWinsTrack1);

@@ -64,7 +64,7 @@ public static class Prizes
 
     static void GiftRandomHoodSticker()
     {
-        StickerDatabase.Sticker giftedSticker = StickerDatabase.Instance.RandomUnpurchasedHoodSticker();
+        StickerDatabase.Sticker giftedSticker = StickerDatabase.Instance.IsAllHoodStickersPurchased() ? null : StickerDatabase.Instance.RandomUnpurchasedHoodSticker();
         if (giftedSticker == null)
         {
             Debug.Log("Cannot gift a sticker because they are all purchased already");
@@ -75,8 +75,7 @@ public static class Prizes
             gm.prefs.SaveGame();
 
             Debug.Log("Gifting player hood sticker - " + giftedSticker.name);
+            gm.giftPopup.Open(giftedSticker);
         }
-
-        gm.giftPopup.Open(giftedSticker);
     }
 }
