@@ -99,6 +99,8 @@ public static class Host
     {
         named = new Dictionary<string, GameObject>();
         if (!data.GetProperty("scenes").TryGetProperty(scene, out JsonElement objects)) return;
+        // a scene given as another scene's name is built as a copy of that scene
+        if (objects.ValueKind == JsonValueKind.String) objects = data.GetProperty("scenes").GetProperty(objects.GetString());
         var created = new List<(Component, JsonElement?)>();
         foreach (JsonElement spec in objects.EnumerateArray()) Create(spec, null, created);
         foreach (var (c, own) in created) Wire(c, own.HasValue ? Merge(Values(c.GetType()), own.Value) : Values(c.GetType()));
@@ -124,6 +126,8 @@ public static class Host
                 bool hasOwn = spec.TryGetProperty("values", out JsonElement values) && values.TryGetProperty(name.GetString(), out own);
                 created.Add((c, hasOwn ? own : (JsonElement?)null));
             }
+        // the object's own Transform values (localPosition, localRotation as [x,y,z,w], localScale)
+        if (spec.TryGetProperty("values", out JsonElement all) && all.TryGetProperty("Transform", out JsonElement place)) created.Add((go.transform, place));
         if (spec.TryGetProperty("children", out JsonElement children))
             foreach (JsonElement child in children.EnumerateArray()) Create(child, go.transform, created);
         if (spec.TryGetProperty("inactive", out JsonElement inactive) && inactive.GetBoolean()) go.SetActive(false);
