@@ -311,15 +311,6 @@ public class ArenaCarController : MonoBehaviour, IComparable<ArenaCarController>
 				damage *= gm.ArenaTrack.damageMultiplier;
 					
 				for (int i = 0; i < panels.Length; i++) {
-					
-					if (mode == CarType.arenaBot) {
-						panels[i].health = 0;
-					}
-
-					if (mode == CarType.arenaPlayer) {
-						panels[i].health = 0;
-					}
-					
 				    if (trigger == panels[i].trigger) {
 						damage = Mathf.Clamp(damage, 0, panels[i].maxHit);
 						ApplyDamage (damage, panels[i]);

@@ -182,9 +182,11 @@ namespace UnityEngine
     }
 
     // piecewise linear between keys (no tangents); an empty curve reads 0
+    [Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys;
+        public AnimationCurve() : this(new Keyframe[0]) { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
         public float Evaluate(float time)
         {
