@@ -22,6 +22,12 @@ public static class PhotonNetwork
 	public static PeerState connectionStateDetailed { get; private set; }
 	static int lastViewID;
 
+	// The connection and the player belong to the running application: a restart starts anew.
+	static PhotonNetwork()
+	{
+		Application.quitting += () => { room = null; connectionStateDetailed = PeerState.Disconnected; player.customProperties.Clear(); };
+	}
+
 	public static bool connected
 	{
 		get { PeerState s = connectionStateDetailed; return s != PeerState.Disconnected && s != PeerState.Connecting && s != PeerState.Disconnecting; }

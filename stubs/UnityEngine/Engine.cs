@@ -117,6 +117,7 @@ namespace UnityEngine
                 foreach (var c in g.components.ToArray())
                     if (c is MonoBehaviour b && !b.destroyed && b.awoken) { Deactivate(b); Send(b, "OnDestroy"); }
             if (PlayerPrefs.dirty) PlayerPrefs.Save();
+            Application.Quit();
             foreach (var g in objects)
             {
                 g.destroyed = true;

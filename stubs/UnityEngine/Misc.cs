@@ -69,6 +69,8 @@ namespace UnityEngine
         public static bool isLoadingLevel;
         public static bool isEditor { get { return false; } }
         public static int targetFrameRate = -1;
+        public static event Action quitting;
+        internal static void Quit() { if (quitting != null) quitting(); }
 
         public static void LoadLevel(string name) { Engine.RequestLoad(name); }
         public static void LoadLevel(int index) { Engine.RequestLoad(levels[index]); }
