@@ -270,7 +270,9 @@ public class SinglePlayerManager : MonoBehaviour
         // is not player, award points
         if (!driver.IsPlayer)
         {
-            // Bots only score points; credits, stats, levels and saving apply to the player alone.
+            // Bots only score points (and join the results screen if it is open); credits, stats,
+            // levels and saving apply to the player alone.
+            gm.spResults.AddIfActive(driver);
             driver.team.points += Prizes.GetPoints(driver.lapStandings);
             return;    
         }

@@ -29,6 +29,7 @@ public class UIspResults : MonoBehaviour{
     public UIPanel raceResultsPanel;
     public UILabel raceResultsHeading;
     public UIplayerSlot[] slots;
+    private int levelOffset;
 
 	public void Open(int standing){
         adsBanner.SetActive(true);
@@ -50,9 +51,10 @@ public class UIspResults : MonoBehaviour{
             gm.singlePlayer.playerCar.GetComponent<SoundController>().FadeOutAll();
         }
 
-        // This total feeds the count-up animation; the finisher slots below pass -1 as the second
-        // argument.
+        // This total feeds the count-up animation; the finisher slots are filled after a win has
+        // raised the level, so they price one level down then.
         int trophies = gm.singlePlayer.getPrizeMoney(standing, 0);
+        levelOffset = standing == 1 ? -1 : 0;
 
         // Started by name so the coroutine takes the int argument; the label is cleared to
         // transparent for the first 0.6 s.
@@ -60,16 +62,15 @@ public class UIspResults : MonoBehaviour{
 
         ConfettiTexture.SetActive(true);
 
-        // Both branches set winnerSprite to 0 and loserSprite to 1; only the banner text, banner
-        // sprite and audio differ.
+        // The winner is shown the winner's picture, a loser the loser's.
         if (standing == 1)
         {
             //winner
             StartCoroutine("doAudioSequence", true);
             gm.confetti.OpenAsWinner();
             prizeLabel.alpha = 0;
-            winnerSprite.alpha = 0;
-            loserSprite.alpha = 1;
+            winnerSprite.alpha = 1;
+            loserSprite.alpha = 0;
             bannerLabel.text = bannerWinnerText;
             bannerSprite.alpha = 1;
 
@@ -268,7 +269,7 @@ public class UIspResults : MonoBehaviour{
             }
             else
             {
-                int cash = gm.singlePlayer.getPrizeMoney(standing, -1);
+                int cash = gm.singlePlayer.getPrizeMoney(standing, levelOffset);
                 int points = Prizes.GetPoints(racer.lapStandings);
 
                 slot.setChampPrize(cash, points);
@@ -311,7 +312,7 @@ public class UIspResults : MonoBehaviour{
                 {
                     slot.FillSlot(registeredRacer.team, k);
 
-                    int cashMoney = gm.singlePlayer.getPrizeMoney(initialRacerStanding, -1);
+                    int cashMoney = gm.singlePlayer.getPrizeMoney(initialRacerStanding, levelOffset);
                     int championshipPoints = Prizes.GetPoints(registeredRacer.lapStandings);
                     slot.setChampPrize(cashMoney, championshipPoints);
                 }
