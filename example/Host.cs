@@ -76,7 +76,7 @@ public static class Host
         return text;
     }
 
-    // the screen: every open root object and the text of its labels
+    // the screen: every open root object and the text of its labels (a dimmed one with its alpha)
     public static void Show(TextWriter output)
     {
         foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
@@ -85,7 +85,8 @@ public static class Host
             if (labels.Count == 0) continue;
             output.WriteLine("[" + root.name + "]");
             foreach (UILabel label in labels)
-                output.WriteLine("  " + PathOf(label.transform, root) + ": " + label.text.Replace("\n", " / "));
+                output.WriteLine("  " + PathOf(label.transform, root) + ": " + label.text.Replace("\n", " / ")
+                    + (label.alpha < 1f ? "  (alpha " + label.alpha.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + ")" : ""));
         }
     }
 
