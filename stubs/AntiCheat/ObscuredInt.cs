@@ -14,9 +14,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
 		public static implicit operator int(ObscuredInt obscured) { return obscured.value; }
 
-		public static ObscuredInt operator ++(ObscuredInt a) { return new ObscuredInt(a.value + 1); }
-		public static ObscuredInt operator --(ObscuredInt a) { return new ObscuredInt(a.value - 1); }
-
 		public bool Equals(ObscuredInt other) { return value == other.value; }
 		public override bool Equals(object obj) { return obj is ObscuredInt o && Equals(o); }
 		public override int GetHashCode() { return value.GetHashCode(); }

@@ -107,8 +107,6 @@ public class UICenterOnChild : MonoBehaviour
 	public SpringPanel.OnFinished onFinished;
 	GameObject centered;
 
-	public GameObject centeredObject { get { return centered; } }
-
 	UIPanel FindPanel()
 	{
 		for (Transform t = transform; t != null; t = t.parent)

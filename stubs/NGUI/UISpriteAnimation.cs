@@ -12,8 +12,6 @@ public class UISpriteAnimation : MonoBehaviour
 	float elapsed;
 	bool playing = true;
 
-	public bool isPlaying { get { return playing; } }
-
 	void Update()
 	{
 		if (!playing || frames.Count == 0 || framesPerSecond <= 0) return;

@@ -25,12 +25,6 @@ public abstract class UITweener : MonoBehaviour
 	float waited;
 	bool started;
 
-	public float tweenFactor
-	{
-		get { return factor; }
-		set { factor = Mathf.Clamp01(value); Apply(factor); }
-	}
-
 	public AnimationOrTween.Direction direction
 	{
 		get { return sign < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; }
@@ -66,10 +60,6 @@ public abstract class UITweener : MonoBehaviour
 		if (!enabled) started = false;
 		enabled = true;
 	}
-
-	public void PlayForward() { Play(true); }
-
-	public void PlayReverse() { Play(false); }
 
 	// Turns a tween that has moved away from its start back the other way; one at the start plays forward.
 	public void Toggle()

@@ -42,7 +42,6 @@ public class UITexture : UIWidget
 public class UIPanel : UIRect
 {
 	float panelAlpha = 1f;
-	public int depth;
 	public Vector2 clipOffset;
 	public bool widgetsAreStatic;
 

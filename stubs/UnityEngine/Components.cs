@@ -8,8 +8,8 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public bool isKinematic, useGravity = true;
+        public float mass = 1f, drag;
+        public bool isKinematic;
 
         public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime; }
         public void AddExplosionForce(float force, Vector3 position, float radius, float upwardsModifier)
@@ -28,18 +28,6 @@ namespace UnityEngine
     {
         public bool enabled = true, isTrigger;
         public PhysicMaterial material;
-        public Rigidbody attachedRigidbody
-        {
-            get
-            {
-                for (var t = transform; t != null; t = t.parent)
-                {
-                    var r = t.gameObject.GetComponent<Rigidbody>();
-                    if (r != null) return r;
-                }
-                return null;
-            }
-        }
     }
 
     public struct ContactPoint
@@ -53,8 +41,6 @@ namespace UnityEngine
         public Collider collider;
         public ContactPoint[] contacts = new ContactPoint[0];
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public static class Physics
@@ -70,7 +56,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f;
+        public float fieldOfView = 60f, orthographicSize = 5f;
         public bool orthographic;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public Matrix4x4 projectionMatrix = Matrix4x4.Scale(Vector3.one);
@@ -141,9 +127,7 @@ namespace UnityEngine
     public class Material : Object
     {
         public Texture mainTexture;
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        public void SetTexture(string propertyName, Texture texture) { textures[propertyName] = texture; }
-        public Texture GetTexture(string propertyName) { textures.TryGetValue(propertyName, out var t); return t; }
+        public void SetTexture(string propertyName, Texture texture) { }
     }
 
     public class Renderer : Component
@@ -178,7 +162,6 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     // piecewise linear between keys (no tangents); an empty curve reads 0

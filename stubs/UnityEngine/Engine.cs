@@ -10,15 +10,12 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double now, real, levelStart;
+        internal static double now;
         public static float time { get { return (float)now; } }
         public static float deltaTime { get; internal set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime { get { return (float)real; } }
-        public static float realtimeSinceStartup { get { return (float)real; } }
-        public static float timeSinceLevelLoad { get { return (float)(now - levelStart); } }
         public static int frameCount { get; internal set; }
     }
 
@@ -47,7 +44,6 @@ namespace UnityEngine
             inStep = true;
             Time.frameCount++;
             Time.unscaledDeltaTime = Frame;
-            Time.real += Frame;
             Time.deltaTime = Frame * Time.timeScale;
             Time.now += Time.deltaTime;
             if (pendingLevel != null) LoadPending();
@@ -126,7 +122,7 @@ namespace UnityEngine
             objects.Clear(); pendingStart.Clear(); routines.Clear(); invokes.Clear();
             destroyQueue.Clear(); posted.Clear(); buildList.Clear();
             building = false; pendingLevel = null; fixedAccum = 0;
-            Time.now = Time.real = Time.levelStart = 0; Time.frameCount = 0;
+            Time.now = 0; Time.frameCount = 0;
             Time.deltaTime = Time.unscaledDeltaTime = 0f; Time.timeScale = 1f; Time.fixedDeltaTime = Frame;
             Application.loadedLevelName = ""; Application.loadedLevel = 0; Application.isLoadingLevel = false;
             Random.seed = 12345;
@@ -270,7 +266,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = b, root = e, method = method };
+            var c = new Coroutine { owner = b, method = method };
             c.stack.Push(e);
             routines.Add(c);
             Advance(c);
@@ -438,7 +434,6 @@ namespace UnityEngine
             destroyQueue.RemoveAll(p => !Object.Alive(p.Key));
             Application.loadedLevelName = name;
             Application.loadedLevel = Application.levels.IndexOf(name);
-            Time.levelStart = Time.now;
             BeginBuild();
             if (Application.sceneBuilder != null) Guard(() => Application.sceneBuilder(name));
             EndBuild();

@@ -16,12 +16,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] types) : this(name, true)
-        {
-            foreach (var t in types) AddComponent(t);
-        }
         internal GameObject(string name, bool withTransform)
         {
             this.name = name;
@@ -36,7 +31,6 @@ namespace UnityEngine
         {
             get { return active && !destroyed && (tr == null || tr.parent == null || tr.parent.gameObject.activeInHierarchy); }
         }
-        public bool CompareTag(string t) { return tag == t; }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
@@ -71,11 +65,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         public Component[] GetComponents(Type type)
         {
             var l = new List<Component>();
@@ -106,42 +95,11 @@ namespace UnityEngine
             return a.Length > 0 ? a[0] : null;
         }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-        public Component GetComponentInParent(Type type)
-        {
-            for (var t = tr; t != null; t = t.parent)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                var c = t.gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 
         public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (!Deliver(method, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + method + " has no receiver!");
-        }
-        public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!Broadcast(this, method, value) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + method + " has no receiver!");
-        }
-        public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
-        static bool Broadcast(GameObject g, string method, object value)
-        {
-            bool any = g.Deliver(method, value);
-            foreach (var ch in g.tr.children.ToArray()) any |= Broadcast(ch.gameObject, method, value);
-            return any;
-        }
-        public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            for (var t = tr; t != null; t = t.parent) any |= t.gameObject.Deliver(method, value);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessageUpwards " + method + " has no receiver!");
         }
         bool Deliver(string method, object value)
         {
@@ -173,13 +131,6 @@ namespace UnityEngine
             foreach (var g in Engine.SceneObjects()) if (g.tag == tag && g.activeInHierarchy) return g;
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var l = new List<GameObject>();
-            foreach (var g in Engine.SceneObjects()) if (g.tag == tag && g.activeInHierarchy) l.Add(g);
-            return l.ToArray();
-        }
     }
 
     public class Transform : Component, IEnumerable
@@ -191,7 +142,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == parentT) return;
@@ -219,12 +169,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) { return Find(path); }
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentT) if (t == p) return true;
-            return false;
-        }
 
         public Vector3 position
         {
@@ -238,10 +182,8 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-        public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -255,11 +197,8 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-        public void Translate(Vector3 d) { localPosition += localRotation * d; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void LookAt(Vector3 target) { var d = target - position; if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d, Vector3.up); }

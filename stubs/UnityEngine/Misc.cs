@@ -73,14 +73,12 @@ namespace UnityEngine
         internal static void Quit() { if (quitting != null) quitting(); }
 
         public static void LoadLevel(string name) { Engine.RequestLoad(name); }
-        public static void LoadLevel(int index) { Engine.RequestLoad(levels[index]); }
     }
 
     public static class Screen
     {
         public static int width { get { return 1280; } }
         public static int height { get { return 720; } }
-        public static float dpi { get { return 320f; } }
     }
 
     public static class Input

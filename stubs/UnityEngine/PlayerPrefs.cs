@@ -45,9 +45,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Remove(key); S.ints[key] = value; dirty = true; }
         public static void SetFloat(string key, float value) { Remove(key); S.floats[key] = value; dirty = true; }
         public static void SetString(string key, string value) { Remove(key); S.strings[key] = value; dirty = true; }
-        public static bool HasKey(string key) { return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { Remove(key); dirty = true; }
-        public static void DeleteAll() { store = new Store(); dirty = true; }
 
         public static void Save()
         {
