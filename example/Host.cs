@@ -15,6 +15,8 @@ public static class Host
     static JsonElement data;
     static Dictionary<Type, Component> shared;
     static Dictionary<string, GameObject> named;
+    static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+    static readonly Dictionary<Type, List<FieldInfo>> serialized = new Dictionary<Type, List<FieldInfo>>();
 
     // widgets and engine parts get an object of their own for every field; game components are
     // one object a type, shared by every field that refers to that type
@@ -49,8 +51,8 @@ public static class Host
                 // an object's name may hold spaces ("Game Manager"): the longest name found wins
                 string[] part = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 int k = part.Length - 1;
-                while (k > 1 && GameObject.Find(string.Join(" ", part, 1, k - 1)) == null) k--;
-                GameObject target = k > 1 ? GameObject.Find(string.Join(" ", part, 1, k - 1)) : null;
+                GameObject target = null;
+                while (k > 1 && (target = GameObject.Find(string.Join(" ", part, 1, k - 1))) == null) k--;
                 if (target == null || k >= part.Length) output.WriteLine("no object in: " + line);
                 else target.SendMessage(part[k], k + 1 < part.Length ? Argument(string.Join(" ", part, k + 1, part.Length - k - 1)) : null);
                 Engine.Step();
@@ -118,17 +120,18 @@ public static class Host
         if (parent != null) go.transform.parent = parent;
         named[go.name] = go;
         if (spec.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
+        bool hasValues = spec.TryGetProperty("values", out JsonElement values);
         if (spec.TryGetProperty("components", out JsonElement components))
             foreach (JsonElement name in components.EnumerateArray())
             {
                 Component c = go.AddComponent(GameType(name.GetString()));
                 if (!shared.ContainsKey(c.GetType())) shared[c.GetType()] = c;
                 JsonElement own = default;
-                bool hasOwn = spec.TryGetProperty("values", out JsonElement values) && values.TryGetProperty(name.GetString(), out own);
+                bool hasOwn = hasValues && values.TryGetProperty(name.GetString(), out own);
                 created.Add((c, hasOwn ? own : (JsonElement?)null));
             }
         // the object's own Transform values (localPosition, localRotation as [x,y,z,w], localScale)
-        if (spec.TryGetProperty("values", out JsonElement all) && all.TryGetProperty("Transform", out JsonElement place)) created.Add((go.transform, place));
+        if (hasValues && values.TryGetProperty("Transform", out JsonElement place)) created.Add((go.transform, place));
         if (spec.TryGetProperty("children", out JsonElement children))
             foreach (JsonElement child in children.EnumerateArray()) Create(child, go.transform, created);
         if (spec.TryGetProperty("inactive", out JsonElement inactive) && inactive.GetBoolean()) go.SetActive(false);
@@ -137,7 +140,9 @@ public static class Host
 
     static Type GameType(string name)
     {
-        return typeof(gameManager).Assembly.GetTypes().First(t => t.FullName == name || t.Name == name);
+        if (!types.TryGetValue(name, out Type type))
+            types[name] = type = typeof(gameManager).Assembly.GetTypes().First(t => t.FullName == name || t.Name == name);
+        return type;
     }
 
     static JsonElement? Values(Type type)
@@ -150,11 +155,13 @@ public static class Host
     // the fields the inspector shows: public or [SerializeField], not hidden, not static
     static IEnumerable<FieldInfo> Serialized(Type type)
     {
-        var fields = new List<FieldInfo>();
+        if (serialized.TryGetValue(type, out List<FieldInfo> fields)) return fields;
+        fields = new List<FieldInfo>();
         for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
                     fields.Add(f);
+        serialized[type] = fields;
         return fields;
     }
 

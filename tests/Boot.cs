@@ -40,4 +40,10 @@ public static class Boot
     {
         Host.Command("send " + target + " " + method + (arg == null ? "" : " " + arg), TextWriter.Null);
     }
+
+    // taps given as "Object.Method", each followed by half a second of game time
+    public static void Taps(params string[] taps)
+    {
+        foreach (string tap in taps) { string[] t = tap.Split('.'); Send(t[0], t[1]); Engine.Run(0.5f); }
+    }
 }

@@ -10,8 +10,7 @@ public class MultiplayerTests
     // taps from the main menu through to the matchmaking screen
     static void ToMatchmaking()
     {
-        foreach (string tap in new[] { "UImainMenu.OnTrack01Button", "UIModeMenu.OnMultiplayerBtn", "UIModeMenu.OnContinueBtn", "UIRepairShop.OnContinueButton", "UItuning.OnContinueBtn" })
-        { string[] t = tap.Split('.'); Boot.Send(t[0], t[1]); Engine.Run(0.5f); }
+        Boot.Taps("UImainMenu.OnTrack01Button", "UIModeMenu.OnMultiplayerBtn", "UIModeMenu.OnContinueBtn", "UIRepairShop.OnContinueButton", "UItuning.OnContinueBtn");
     }
 
     // runs the countdown out to the green flag, presses the gas once the leader has run the laps given,

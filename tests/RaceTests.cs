@@ -9,7 +9,7 @@ public class RaceTests
     // taps through to the tuning screen's continue, runs until the green flag and presses the gas
     static Race_Manager Enter(bool gas, params string[] taps)
     {
-        foreach (string tap in taps) { string[] t = tap.Split('.'); Boot.Send(t[0], t[1]); Engine.Run(0.5f); }
+        Boot.Taps(taps);
         Boot.Send("UIRepairShop", "OnContinueButton");
         Boot.Send("UItuning", "OnContinueBtn");
         Engine.Run(8f);

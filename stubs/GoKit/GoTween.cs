@@ -1,6 +1,7 @@
 // Stand-in for GoKit's GoTween (prime31's tween library, not available here): one running tween.
 // Start values are read when its delay has passed; float and Vector3 members are interpolated
-// with the configured ease, found by reflection on the target (property first, then field).
+// with the configured ease, found by reflection on the target (property first, then field) once,
+// when the tween begins.
 using System.Reflection;
 using UnityEngine;
 
@@ -12,6 +13,7 @@ public class GoTween
 	private float delayLeft, elapsed;
 	private bool started;
 	private object[] from, to;
+	private MemberInfo[] members;
 
 	public GoTween(object target, float duration, GoTweenConfig config)
 	{
@@ -37,11 +39,10 @@ public class GoTween
 		float e = Ease(t);
 		for (int i = 0; i < from.Length; i++)
 		{
-			GoTweenConfig.Property p = config.properties[i];
 			object value = from[i] is float f
 				? f + ((float)to[i] - f) * e
 				: (object)((Vector3)from[i] + ((Vector3)to[i] - (Vector3)from[i]) * e);
-			Set(p.name, t >= 1f ? to[i] : value);
+			Set(members[i], t >= 1f ? to[i] : value);
 		}
 		return t >= 1f;
 	}
@@ -58,10 +59,12 @@ public class GoTween
 		int n = config.properties.Count;
 		from = new object[n];
 		to = new object[n];
+		members = new MemberInfo[n];
 		for (int i = 0; i < n; i++)
 		{
 			GoTweenConfig.Property p = config.properties[i];
-			from[i] = Get(p.name);
+			members[i] = Member(p.name);
+			from[i] = Get(members[i]);
 			to[i] = !p.isRelative ? p.end
 				: p.end is float f ? (object)((float)from[i] + f)
 				: (Vector3)from[i] + (Vector3)p.end;
@@ -78,18 +81,22 @@ public class GoTween
 		}
 	}
 
-	private object Get(string name)
+	private MemberInfo Member(string name)
 	{
-		PropertyInfo prop = target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
-		return prop != null ? prop.GetValue(target) : target.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance).GetValue(target);
+		return (MemberInfo)target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)
+			?? target.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance);
 	}
 
-	private void Set(string name, object value)
+	private object Get(MemberInfo member)
 	{
-		PropertyInfo prop = target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
-		if (prop != null)
+		return member is PropertyInfo prop ? prop.GetValue(target) : ((FieldInfo)member).GetValue(target);
+	}
+
+	private void Set(MemberInfo member, object value)
+	{
+		if (member is PropertyInfo prop)
 			prop.SetValue(target, value);
 		else
-			target.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance).SetValue(target, value);
+			((FieldInfo)member).SetValue(target, value);
 	}
 }

@@ -124,17 +124,21 @@ public class UICenterOnChild : MonoBehaviour
 		return pos;
 	}
 
-	void OnEnable()
+	UIScrollView FindScrollView()
 	{
 		UIPanel p = FindPanel();
-		UIScrollView sv = p != null ? p.GetComponent<UIScrollView>() : null;
+		return p != null ? p.GetComponent<UIScrollView>() : null;
+	}
+
+	void OnEnable()
+	{
+		UIScrollView sv = FindScrollView();
 		if (sv != null) { sv.onDragFinished -= Recenter; sv.onDragFinished += Recenter; }
 	}
 
 	void OnDisable()
 	{
-		UIPanel p = FindPanel();
-		UIScrollView sv = p != null ? p.GetComponent<UIScrollView>() : null;
+		UIScrollView sv = FindScrollView();
 		if (sv != null) sv.onDragFinished -= Recenter;
 	}
 

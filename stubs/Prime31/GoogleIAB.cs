@@ -98,8 +98,7 @@ internal static class PluginEvents
 		if (handlers == null) return;
 		foreach (Delegate handler in handlers.GetInvocationList())
 		{
-			UnityEngine.Object owner = handler.Target as UnityEngine.Object;
-			if (owner is null || owner != null) call((T)handler);
+			if (!(handler.Target is UnityEngine.Object owner) || UnityEngine.Object.Alive(owner)) call((T)handler);
 		}
 	}
 }

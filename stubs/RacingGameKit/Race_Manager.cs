@@ -49,7 +49,9 @@ public class Race_Manager : MonoBehaviour
     }
     internal Vector3 TrackForward { get { Vector3 f = transform.forward; f.y = 0f; return f.normalized; } }
     internal float Progress(Vector3 p) { return Vector3.Dot(p - transform.position, TrackForward); }
-    internal float Lateral(Vector3 p) { Vector3 f = TrackForward; return Vector3.Dot(p - transform.position, new Vector3(f.z, 0f, -f.x)); }
+    // the track's direction turned a right angle clockwise (seen from above): + is right of the centre line
+    Vector3 TrackRight { get { Vector3 f = TrackForward; return new Vector3(f.z, 0f, -f.x); } }
+    internal float Lateral(Vector3 p) { return Vector3.Dot(p - transform.position, TrackRight); }
     // signed angle (degrees, + to the right) between the track's direction and the given heading
     internal float Heading(Vector3 forward)
     {
@@ -88,7 +90,7 @@ public class Race_Manager : MonoBehaviour
         int slot = Math.Max(team.gridID, 1);
         float side = slot % 2 == 1 ? -LaneOffset : LaneOffset;
         Vector3 f = TrackForward;
-        Vector3 pos = transform.position - f * (GridSpacing * slot) + new Vector3(f.z, 0f, -f.x) * side;
+        Vector3 pos = transform.position - f * (GridSpacing * slot) + TrackRight * side;
         GameObject car = (GameObject)Instantiate(prefab, pos, Quaternion.LookRotation(f, Vector3.up));
         vehicleController controller = car.GetComponent<vehicleController>();
         controller.SetupSkidmarks(Skidmarks);

@@ -83,10 +83,10 @@ public class Racer_Register : MonoBehaviour
             float progress = manager.Progress(transform.position), side = manager.Lateral(transform.position);
             foreach (Racer_Detail other in manager.RegisteredRacers)
             {
-                Transform o = other.register.transform;
-                float ahead = manager.Progress(o.position) - progress;
-                if (other.register != this && ahead > 0f && ahead < 25f && Math.Abs(manager.Lateral(o.position) - lane) < 2.5f)
-                    lane = manager.Lateral(o.position) > 0f ? -Race_Manager.LaneOffset : Race_Manager.LaneOffset;
+                Vector3 o = other.register.transform.position;
+                float ahead = manager.Progress(o) - progress, otherSide = manager.Lateral(o);
+                if (other.register != this && ahead > 0f && ahead < 25f && Math.Abs(otherSide - lane) < 2.5f)
+                    lane = otherSide > 0f ? -Race_Manager.LaneOffset : Race_Manager.LaneOffset;
             }
             float wanted = MathF.Atan2(lane - side, 25f) * Mathf.Rad2Deg;
             float steer = Mathf.Clamp((wanted - manager.Heading(transform.forward)) / 10f, -1f, 1f);

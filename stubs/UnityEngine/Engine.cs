@@ -201,7 +201,7 @@ namespace UnityEngine
             return m;
         }
 
-        internal static bool Send(MonoBehaviour b, string name, object arg = null, bool hasArg = false)
+        internal static bool Send(MonoBehaviour b, string name, object arg = null)
         {
             var m = FindMethod(b.GetType(), name);
             if (m == null) return false;
@@ -221,24 +221,25 @@ namespace UnityEngine
             return true;
         }
 
-        static void CallAll(string name)
+        // the scripts of the active scene objects, each object's taken as the walk reaches it
+        static IEnumerable<MonoBehaviour> ActiveScripts()
         {
             foreach (var g in objects.ToArray())
             {
                 if (g.destroyed || !g.inScene || !g.activeInHierarchy) continue;
                 foreach (var c in g.components.ToArray())
-                    if (c is MonoBehaviour b && b.live && b.started && !b.destroyed) Send(b, name);
+                    if (c is MonoBehaviour b && !b.destroyed) yield return b;
             }
+        }
+
+        static void CallAll(string name)
+        {
+            foreach (var b in ActiveScripts()) if (b.live && b.started) Send(b, name);
         }
 
         public static void SendToAll(string name, object arg = null)
         {
-            foreach (var g in objects.ToArray())
-            {
-                if (g.destroyed || !g.inScene || !g.activeInHierarchy) continue;
-                foreach (var c in g.components.ToArray())
-                    if (c is MonoBehaviour b && !b.destroyed) Send(b, name, arg, true);
-            }
+            foreach (var b in ActiveScripts()) Send(b, name, arg);
         }
 
         static void RunStarts()

@@ -106,7 +106,7 @@ namespace UnityEngine
             if (!activeInHierarchy) return false;
             bool any = false;
             foreach (var c in components.ToArray())
-                if (c is MonoBehaviour b && !b.destroyed && Engine.Send(b, method, value, true)) any = true;
+                if (c is MonoBehaviour b && !b.destroyed && Engine.Send(b, method, value)) any = true;
             return any;
         }
 
