@@ -1,6 +1,6 @@
 // Does what Unity does for the game and no more: builds each scene that the code loads from
 // data/game.json (the objects, the inspector's values, the fields wired as in the scene),
-// runs the player loop, and takes the commands of a player (wait, send, show, quit).
+// runs the player loop, and takes the commands of a player (wait, send, pause, resume, show, quit).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,7 +54,14 @@ public static class Host
                 GameObject target = null;
                 while (k > 1 && (target = GameObject.Find(string.Join(" ", part, 1, k - 1))) == null) k--;
                 if (target == null || k >= part.Length) output.WriteLine("no object in: " + line);
+                else if (!Tappable(target, part[k])) output.WriteLine("no tap reaches " + part[k] + " on " + target.name);
                 else target.SendMessage(part[k], k + 1 < part.Length ? Argument(string.Join(" ", part, k + 1, part.Length - k - 1)) : null);
+                Engine.Step();
+                break;
+            case "pause":
+            case "resume":
+                // the game goes to the background or comes back: Unity tells every active object
+                Engine.SendToAll("OnApplicationPause", word[0] == "pause");
                 Engine.Step();
                 break;
             case "show":
@@ -64,10 +71,19 @@ public static class Host
                 PlayerPrefs.Save();
                 return false;
             default:
-                output.WriteLine("commands: wait SECONDS | send OBJECT METHOD [ARG] | show | quit");
+                output.WriteLine("commands: wait SECONDS | send OBJECT METHOD [ARG] | pause | resume | show | quit");
                 break;
         }
         return true;
+    }
+
+    // a tap reaches a public method of a screen or widget (the game's UI classes, NGUI's widgets)
+    // and the header's buy-cash button, which sits on the game manager
+    static bool Tappable(GameObject target, string method)
+    {
+        if (target.name == "Game Manager" && method == "OnBuyDollarsButton") return true;
+        return target.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name.StartsWith("UI") && c.GetType().GetMethods()
+            .Any(m => m.Name == method && m.DeclaringType.IsSubclassOf(typeof(MonoBehaviour))));
     }
 
     static object Argument(string text)

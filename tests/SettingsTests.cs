@@ -73,15 +73,15 @@ public class SettingsTests
     {
         gameManager gm = Boot.Fresh();
         int owned = OwnedHoods();
-        Engine.SendToAll("OnApplicationPause", true);
+        Host.Command("pause", System.IO.TextWriter.Null);
         Assert.True(LocalNotification.pending.ContainsKey(1));
-        Engine.SendToAll("OnApplicationPause", false);
+        Host.Command("resume", System.IO.TextWriter.Null);
         Assert.False(LocalNotification.pending.ContainsKey(1));
         Assert.False(gm.giftPopup.gameObject.activeSelf);
         Assert.Equal(owned, OwnedHoods());
 
         Prizes.ScheduleGift(TimeSpan.FromHours(-1));
-        Engine.SendToAll("OnApplicationPause", false);
+        Host.Command("resume", System.IO.TextWriter.Null);
         Assert.True(gm.giftPopup.gameObject.activeSelf);
         Assert.Equal(owned + 1, OwnedHoods());
     }

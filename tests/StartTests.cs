@@ -29,6 +29,22 @@ public class StartTests
     }
 
     [Fact]
+    public void SendReachesOnlyWhatATapReaches()
+    {
+        Boot.Fresh();
+        var said = new System.IO.StringWriter();
+        Host.Command("send Game Manager UnlockEverything", said);
+        Host.Command("send Game Manager OnPrototypeCarPurchased", said);
+        Host.Command("send PurchaseManager AssignPurchasedGoods", said);
+        Assert.Equal(3, said.ToString().Split("no tap reaches").Length - 1);
+        Assert.Empty(Engine.errors);
+        gameManager gm = Boot.Start();
+        Assert.False(gm.unlockEverythingPurchased || gm.cars[3].purchased);
+        Boot.Send("Game Manager", "OnBuyDollarsButton");
+        Assert.True(gm.buyCash.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void SwitchManagerLeavesOnlyTheChosenManagerOpen()
     {
         gameManager gm = Boot.Fresh();
