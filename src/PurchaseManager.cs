@@ -170,6 +170,7 @@ public class PurchaseManager : MonoBehaviour
         }
 
         gameManager.Instance.buyCash.OnProductDataLoaded();
+        gameManager.Instance.myCarsMenu.OnProductDataRecieved();
     }
 
     void queryInventoryFailedEvent(string error)

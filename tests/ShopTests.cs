@@ -20,6 +20,7 @@ public class ShopTests : IDisposable
     public void UnpaidBuysEndCancelledAndGrantNothing()
     {
         gameManager gm = Boot.Fresh();
+        Assert.Equal(GoogleIAB.catalog["com.game.prototypecar"], gm.myCarsMenu.items[3].price);
         Boot.Send("Game Manager", "OnBuyDollarsButton");
         string screen = Boot.Screen();
         Assert.Contains("UIBuyCash/items0/priceLabel: $0.99", screen);
