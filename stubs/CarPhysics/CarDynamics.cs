@@ -1,11 +1,15 @@
 // Stand-in for the car physics package's CarDynamics (not available here): a plain model of a car on
 // flat ground. Each physics step the enabled CarController's input, the Drivetrain's force, the
 // Rigidbody's mass and drag, air and rolling resistance and the brakes set the car's speed along its
-// heading; steering turns the heading (within the tyres' grip). Cars that come within reach of each
-// other touch as Unity reports it: OnTriggerEnter on the panel trigger nearest the contact, then
-// OnCollisionEnter with the relative velocity, to both cars; they are pushed apart.
+// heading; steering turns the heading and the velocity with it (within the tyres' grip). A car's
+// outline is a capsule round its axis. Cars that touch are a plain rigid body each in the plane: the
+// impulse acts at the contact point, so a hit off a car's centre line spins it, and the sideways
+// velocity and spin a hit gives die away with the tyres' grip. Contacts are reported as Unity does:
+// OnTriggerEnter on the panel trigger nearest the contact, then OnCollisionEnter with the relative
+// velocity, to both cars; they are pushed apart.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class CarDynamics : MonoBehaviour
@@ -24,7 +28,8 @@ public class CarDynamics : MonoBehaviour
 
     const float Gravity = 9.81f, Wheelbase = 2.7f, WheelRadius = 0.33f;
     const float AirDrag = 0.5f, Rolling = 0.015f;        // N per (m/s)^2; share of weight
-    const float ContactRadius = 2.5f, Restitution = 0.3f;
+    const float HalfAxis = 1f, Radius = 1f, Restitution = 0.3f;   // the capsule: 4 m long, 2 m wide
+    const float Inertia = 2f;                             // yaw moment of inertia over mass, m^2
 
     void Awake()
     {
@@ -68,7 +73,7 @@ public class CarDynamics : MonoBehaviour
 
         float dt = Time.deltaTime, m = body.mass;
         Transform t = transform;
-        float v = Vector3.Dot(body.velocity, t.forward);
+        float v = Vector3.Dot(body.velocity, t.forward), side = Vector3.Dot(body.velocity, t.right);
         drivetrain.velo = v;
         float engine = drivetrain.DriveForce(throttle, m, grip);
         float resist = m * body.drag * v + AirDrag * v * Math.Abs(v) + (Math.Abs(v) > 0.05f ? Math.Sign(v) * Rolling * m * Gravity : 0f);
@@ -79,9 +84,14 @@ public class CarDynamics : MonoBehaviour
 
         float yawRate = nv * MathF.Tan(steer * steerLock * Mathf.Deg2Rad) / Wheelbase;
         float maxYaw = grip * Gravity / Math.Max(Math.Abs(nv), 1f);
-        t.Rotate(0f, Mathf.Clamp(yawRate, -maxYaw, maxYaw) * dt * Mathf.Rad2Deg, 0f);
-        t.position += t.forward * (nv * dt);
-        body.velocity = t.forward * nv;
+        float steerYaw = Mathf.Clamp(yawRate, -maxYaw, maxYaw);
+        // a hit's sideways slide and spin: the tyres' grip brings them to rest
+        side = Settle(side, grip * Gravity * dt);
+        float spin = Settle(body.angularVelocity.y, grip * Gravity * Wheelbase / 2f / Inertia * dt);
+        body.velocity = Quaternion.Euler(0f, steerYaw * dt * Mathf.Rad2Deg, 0f) * (t.forward * nv + t.right * side);
+        body.angularVelocity = new Vector3(0f, spin, 0f);
+        t.Rotate(0f, (steerYaw + spin) * dt * Mathf.Rad2Deg, 0f);
+        t.position += body.velocity * dt;
         drivetrain.velo = nv;
 
         cars.RemoveAll(c => c == null);
@@ -89,35 +99,60 @@ public class CarDynamics : MonoBehaviour
             if (other != this && GetInstanceID() < other.GetInstanceID()) Contact(other);
     }
 
+    static float Settle(float x, float step) { return Math.Sign(x) * Math.Max(Math.Abs(x) - step, 0f); }
+
     Collider Hull { get { return GetComponent<Collider>(); } }
     bool Solid { get { Collider c = Hull; return c != null && c.enabled && !c.isTrigger && gameObject.activeInHierarchy; } }
 
+    // a point on the ground: at s along the car's axis, or the axis' point nearest p
+    Vector3 Axis(float s)
+    {
+        Vector3 p = transform.position + transform.forward * s;
+        p.y = 0f;
+        return p;
+    }
+    Vector3 Nearest(Vector3 p) { return Axis(Mathf.Clamp(Vector3.Dot(p - Axis(0f), transform.forward), -HalfAxis, HalfAxis)); }
+
+    Vector3 PointVelocity(Vector3 r) { return body.velocity + Vector3.Cross(body.angularVelocity, r); }
+
     void Contact(CarDynamics other)
     {
-        Vector3 d = other.transform.position - transform.position;
-        d.y = 0f;
+        // the nearest points of the two axes: an end of one axis and the other axis' point nearest it
+        var pairs = new List<(Vector3 a, Vector3 b)>();
+        foreach (float s in new[] { -HalfAxis, HalfAxis })
+        {
+            pairs.Add((Axis(s), other.Nearest(Axis(s))));
+            pairs.Add((Nearest(other.Axis(s)), other.Axis(s)));
+        }
+        var (pa, pb) = pairs.OrderBy(p => Vector3.Distance(p.a, p.b)).First();
+        Vector3 d = pb - pa;
         float dist = d.magnitude;
-        if (!Solid || !other.Solid || dist > ContactRadius + 0.5f)
+        if (!Solid || !other.Solid || dist > 2f * Radius + 0.1f)
         {
             touching.Remove(other);
             return;
         }
-        if (dist >= ContactRadius) return;
-        Vector3 n = dist > 0.001f ? d / dist : transform.forward;
-        float push = (ContactRadius - dist) / 2f;
+        if (dist >= 2f * Radius) return;
+        Vector3 n = dist > 0.001f ? d / dist : (other.Axis(0f) - Axis(0f)).normalized;
+        if (n == Vector3.zero) n = transform.forward;
+        float push = (2f * Radius - dist) / 2f;
         transform.position -= n * push;
         other.transform.position += n * push;
 
+        Vector3 point = (pa + pb) / 2f, ra = point - Axis(0f), rb = point - other.Axis(0f);
         Vector3 relative = body.velocity - other.body.velocity;
-        float closing = Vector3.Dot(relative, n);
+        float closing = Vector3.Dot(PointVelocity(ra) - other.PointVelocity(rb), n);
         if (closing > 0f)
         {
-            float j = (1f + Restitution) * closing / (1f / body.mass + 1f / other.body.mass);
+            float ka = Vector3.Cross(ra, n).y, kb = Vector3.Cross(rb, n).y;
+            float j = (1f + Restitution) * closing
+                / (1f / body.mass + 1f / other.body.mass + ka * ka / (body.mass * Inertia) + kb * kb / (other.body.mass * Inertia));
             body.velocity -= n * (j / body.mass);
             other.body.velocity += n * (j / other.body.mass);
+            body.angularVelocity -= Vector3.up * (ka * j / (body.mass * Inertia));
+            other.body.angularVelocity += Vector3.up * (kb * j / (other.body.mass * Inertia));
         }
         if (!touching.Add(other)) return;
-        Vector3 point = transform.position + n * (ContactRadius / 2f);
         HitPanel(point, other.Hull);
         other.HitPanel(point, Hull);
         gameObject.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = relative, collider = other.Hull, contacts = new[] { new ContactPoint { point = point, normal = -n } } }, SendMessageOptions.DontRequireReceiver);
