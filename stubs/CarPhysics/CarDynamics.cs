@@ -117,6 +117,12 @@ public class CarDynamics : MonoBehaviour
 
     void Contact(CarDynamics other)
     {
+        // cars whose centres are further apart than two car lengths cannot touch
+        if (Vector3.Distance(Axis(0f), other.Axis(0f)) > 2f * (HalfAxis + Radius) + 0.1f)
+        {
+            touching.Remove(other);
+            return;
+        }
         // the nearest points of the two axes: an end of one axis and the other axis' point nearest it
         var pairs = new List<(Vector3 a, Vector3 b)>();
         foreach (float s in new[] { -HalfAxis, HalfAxis })
