@@ -85,8 +85,8 @@ public class ArenaManager : MonoBehaviour {
 	
 	IEnumerator onBotWrecked () {
 		
-		// Once one car remains, the win fires after a random 1 to 2 s delay.
-		if (carsRemaining() == 0) {
+		// Once one car remains and it is the player's, the win fires after a random 1 to 2 s delay.
+		if (carsRemaining() == 0 && playerCar.damage < 1) {
 			
 			yield return new WaitForSeconds(UnityEngine.Random.Range(1f,2f));
 			OnPlayerWon();

@@ -76,6 +76,10 @@ public class GameServices : MonoBehaviour {
 		Prime31.GPGManager.authenticationSucceededEvent  += authenticationSucceededEvent;
 	}
 
+	void OnDestroy() {
+		Prime31.GPGManager.authenticationSucceededEvent  -= authenticationSucceededEvent;
+	}
+
 
 	/// <summary>
 	/// Copies the signed-in player's ID and name onto the team and, when online, into the Photon

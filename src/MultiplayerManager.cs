@@ -308,7 +308,7 @@ public class MultiplayerManager : MonoBehaviour
             {
                 Debug.LogWarning("Master-client timed-out waiting for other players!");
                 LeaveRace();
-                break;
+                yield break;
             }
         }
 
@@ -329,7 +329,7 @@ public class MultiplayerManager : MonoBehaviour
 
     void StopReadyChecks()
     {
-        StopCoroutine("ReadyCheck");
+        StopCoroutine("ClientTimeoutLoop");
         StopCoroutine("MasterReadyCheck");
     }
 

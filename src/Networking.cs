@@ -33,9 +33,9 @@ public class Networking : MonoBehaviour
 
     IEnumerator tryConnectToNetwork()
     {
+        isConnecting = true;
         yield return null;
 
-        isConnecting = true;
         int maxAttempts = 5;
         int attempt = 0;
         while (attempt < maxAttempts)

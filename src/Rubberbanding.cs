@@ -87,14 +87,14 @@ public class Rubberbanding : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Difference of race distances. Positive means ahead of RegisteredRacers[0], which a trailing
-	/// car should not be, so it is expected to be 0 or negative.
+	/// Difference of race distances: how far this car is behind RegisteredRacers[0], so a trailing
+	/// car gets 0 or more.
 	/// </summary>
 	float getDistFromLeader()
 	{
 		float leaderDist = raceManager.RegisteredRacers[0].RacerDistance;
 		float playerDist = RaceRegister.RacerDetail.RacerDistance;
-		return playerDist - leaderDist;
+		return leaderDist - playerDist;
 	}
 
 	public void SetBaseEnginePower (float enginePower) {

@@ -253,8 +253,8 @@ public class UIChampResults : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Rebuilds the results from all registered racers. Unlike Add, it passes the racer's list
-	/// index as the slot ID, not the standing.
+	/// Rebuilds the results from all registered racers, each in the slot of its standing, as Add
+	/// does.
 	/// </summary>
 	public void Refresh(){
 
@@ -271,13 +271,13 @@ public class UIChampResults : MonoBehaviour {
 				UIplayerSlot slot = slots[slotID];
 
 				if(racer.DQ){
-					slot.FillSlot(racer.team, i );
+					slot.FillSlot(racer.team, slotID );
 					slot.SetToDQ();
 				}else if(racer.DNF){
-					slot.FillSlot(racer.team, i );
+					slot.FillSlot(racer.team, slotID );
 					slot.SetToDNF();
 				}else if(racer.RacerFinished){
-					slot.FillSlot(racer.team, i );
+					slot.FillSlot(racer.team, slotID );
 					int cash = 0;
 					int points = Prizes.GetPoints(racer.lapStandings);
 					if(standing == 1 && currentRound == 5){

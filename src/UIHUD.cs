@@ -285,13 +285,13 @@ public class UIHUD : UIbaseclass {
             flagSprite.color = greenFlagColor;
             yield return new WaitForSeconds(0.2f);
             if (flagMode != flagType.green) {
-                break;
+                yield break;
             }
 
             flagSprite.color = Color.clear;
             yield return new WaitForSeconds(0.2f);
             if (flagMode != flagType.green) {
-                break;
+                yield break;
             }
         }
 
@@ -300,13 +300,13 @@ public class UIHUD : UIbaseclass {
             flagSprite.color = greenFlagColor;
             yield return new WaitForSeconds(0.1f);
             if (flagMode != flagType.green) {
-                break;
+                yield break;
             }
 
             flagSprite.color = Color.clear;
             yield return new WaitForSeconds(0.1f);
             if (flagMode != flagType.green) {
-                break;
+                yield break;
             }
         }
 

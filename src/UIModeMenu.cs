@@ -464,7 +464,7 @@ public class UIModeMenu : MonoBehaviour {
 			float s = t.Seconds;
 			// Milliseconds come from the raw float, not from the TimeSpan, so float rounding can
 			// show the last digit off by one.
-			float ms = (TimeValue * 1000.0f) % 1000.0f;
+			float ms = (int)((TimeValue * 1000.0f) % 1000.0f);
 			if (m > 0.0f){
 				prettyTime = string.Format(("{0:0}:{1:00}.{2:000}"),m,s,ms);
 			}

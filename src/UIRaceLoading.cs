@@ -148,7 +148,7 @@ public class UIRaceLoading : MonoBehaviour {
 			System.TimeSpan time = System.TimeSpan.FromSeconds(TimeValue);		
 			float min = time.Minutes;
 			float sec = time.Seconds;
-			float milli = (TimeValue * 1000) % 1000;
+			float milli = (int)((TimeValue * 1000) % 1000);
 			
 				if (min > 0) r = string.Format("{0:0}:{1:00}.{2:000}", min, sec, milli);
 				else r = string.Format("{1:00}.{2:000}", min, sec, milli) + " SEC";

@@ -292,6 +292,12 @@ public class UImatchmaking : UIbaseclass
 
     public void OnQualifyButton()
     {
+        if (PhotonNetwork.connected)
+        {
+            PhotonNetwork.Disconnect();
+        }
+
+        gm.matchmaker.Close();
         gm.menuMode = RaceType.qualify;
         gm.tuning.Open();
         Close();

@@ -65,6 +65,7 @@ public class UIplayerSlot : MonoBehaviour
     /// </summary>
     public void FillSlot(teamClass team, int slotID)
     {
+        playerId = team.googlePlayId;
         photoSprite.color = Color.white;
         photoSprite.mainTexture = defaultFace;
 

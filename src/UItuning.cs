@@ -391,7 +391,7 @@ public class UItuning : UIbaseclass
                 item.reset();
             }
         }
-        else if (button == popupBtn.buyCash)
+        else if (button == popupBtn.no)
         {
             Debug.Log("cannceled reset advanced settings.");
         }

@@ -20,10 +20,11 @@ public class UIwatchVideoBanner : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The success handler removes itself after one call. Each click adds one subscription, so
-	/// repeated clicks add more.
+	/// The success handler removes itself after one call. Each click subscribes it once, and it
+	/// is removed when the banner is destroyed.
 	/// </summary>
 	public void OnBtnClicked () {
+		VideoAds.OnFinishedVideo -= success;
 		VideoAds.OnFinishedVideo += success;
 		VideoAds.WatchVideoForReward (100);
 	}
@@ -31,5 +32,9 @@ public class UIwatchVideoBanner : MonoBehaviour {
 	void success() {
 		VideoAds.OnFinishedVideo -= success;
 		gameObject.SetActive(false);
+	}
+
+	void OnDestroy() {
+		VideoAds.OnFinishedVideo -= success;
 	}
 }

@@ -23,7 +23,7 @@ void Update (){
 	lastPosition = position;
 	
 	foreach( Transform wheel in wheels ){
-	wheel.Rotate(Vector3.right  * Time.deltaTime * speed *multiplier);
+	wheel.Rotate(Vector3.right  * speed *multiplier);
 }
 
 }

@@ -101,6 +101,9 @@ public class aiInputController : CarController, IRGKCarController {
 			RGKBrake = brake;
 			
 		}
+		else if (!isReversing) {
+			RGKBrake = 0;
+		}
 		
 		// On leaving reverse, asks for gear 2 once and releases the brake.
 		if (isPreviouslyReversed && !isReversing)

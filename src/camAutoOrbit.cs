@@ -26,13 +26,17 @@ public class camAutoOrbit : MonoBehaviour {
 		// PauseCooldown is started and stopped by name. StopCoroutine(string) only stops
 		// coroutines started with the string form.
 		StopCoroutine("PauseCooldown");
+		isCooldownRunning = false;
+		isPaused = false;
 	}
 
 	void OnChangeState(bool state) {
 		if(state) {
 			//pause
-			if(isCooldownRunning)
+			if(isCooldownRunning) {
 				StopCoroutine("PauseCooldown");
+				isCooldownRunning = false;
+			}
 		}
 		else {
 			//resume

@@ -72,13 +72,14 @@ public class carNumberRenderer : MonoBehaviour {
 		
 		
 		// Renders into a temporary render texture, copies it into a mipmapped Texture2D, then
-		// releases the temporary texture. RenderTexture.active is left pointing at it.
+		// releases the temporary texture. RenderTexture.active goes back to the screen first.
 		RenderTexture rt = RenderTexture.GetTemporary(resolution,resolution,24, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
 		cam.targetTexture = rt;
         Texture2D b = new Texture2D(resolution, resolution, TextureFormat.ARGB32, true);
         cam.Render();
         RenderTexture.active = rt;
         b.ReadPixels(new Rect(0f,0f,resolution,resolution), 0, 0);
+        RenderTexture.active = null;
         RenderTexture.ReleaseTemporary(rt);
         b.Apply();
 		

@@ -20,7 +20,7 @@ public class fpscounter : MonoBehaviour
         timeleft -= Time.deltaTime;
         // This averages per-frame FPS. Frames of 0.02 s and 0.04 s give (50 + 25) / 2 = 37.5, not
         // 33.3. Because it is scaled by timeScale, it reads 0 while timeScale is 0.
-        accum += Time.timeScale / Time.deltaTime;
+        if (Time.deltaTime > 0) accum += Time.timeScale / Time.deltaTime;
         ++frames;
 
         // Interval ended - update GUI text and start new interval

@@ -85,7 +85,7 @@ public class minimapIcon : MonoBehaviour {
 			if (theTime > timeout) {
 				targetPos = iTween.PointOnPath(pathController.controlPath, pct);
 				standing = racer.RacerDetail.RacerStanding;
-				timeout = timeout + Random.Range(0.5f, 1f);
+				timeout = theTime + Random.Range(0.5f, 1f);
 			}
 			
 			//update position

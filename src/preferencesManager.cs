@@ -150,9 +150,9 @@ public class preferencesManager : MonoBehaviour
             gm.cars[0].advancedModules[i].lowerSlider.sliderValue = PlayerPrefs.GetFloat("A34C1" + i);
         }
 
-        // On a save from before this repair, saved values for cars 1 and up are not read at all
-        // and their sliders go back to the 0.5 midpoint. Car 0 is always read from its own keys
-        // above.
+        // On a save from before this repair, the sliders of cars 1 and up are not read but go
+        // back to the 0.5 midpoint; their other saved values are read all the same, while a
+        // first run keeps the cars' own values. Car 0 is always read from its own keys above.
         if (colourFix1) // Car Colours Fix 1 8/8/15
         {
             for (int i = 1; i < gm.cars.Length; i++)
@@ -164,7 +164,7 @@ public class preferencesManager : MonoBehaviour
                 }
             }
         }
-        else
+        if (!firstRun)
         {
             for (int i = 1; i < gm.cars.Length; i++)
             {
@@ -179,6 +179,7 @@ public class preferencesManager : MonoBehaviour
                 gm.cars[i].unlocked = PlayerPrefsPlus.GetBool("344EE" + i);
                 gm.cars[i].hoodStickerId = ObscuredPrefs.GetInt("hoodStickerId" + i);
 
+                if (!colourFix1)
                 for (int j = 0; j < gm.cars[i].advancedModules.Length; j++)
                 {
                     // The index parts are joined as text, so for car 1 and module 2 the key ends

@@ -53,7 +53,7 @@ public class standingIcon : MonoBehaviour {
 			if (theTime > timeout) {
 				// The standing is checked only every 1 to 2 seconds, with random jitter, so the
 				// badges don't all move together.
-				timeout = timeout + Random.Range(1f,2f);
+				timeout = theTime + Random.Range(1f,2f);
 				
 				//check if current standing has changed
 				int newStanding = (int)racer.RacerDetail.RacerStanding;

@@ -94,8 +94,8 @@ public class ArenaTests
     [Fact]
     public void AWreckedPlayerLosesWithoutLevelUpGetsPointsForTheStandingAndExitsToTheMainMenu()
     {
-        gameManager gm = StartArena(1);
-        ArenaCarController player = gm.arena.playerCar, bot = Bot(gm, 0);
+        gameManager gm = StartArena(2);
+        ArenaCarController player = gm.arena.playerCar, bot = Bot(gm, 0), last = Bot(gm, 1);
         int botLevels = gm.arena.botTeams.Sum(t => t.arenaLevel);
         Batter(player, 2);
         Ram(player, bot, player.transform.right, 10f);
@@ -104,15 +104,24 @@ public class ArenaTests
         Assert.True(gm.arena.isFinished);
         Assert.Equal(1, gm.team.arenaLevel);
         Assert.Equal(botLevels + 1, gm.arena.botTeams.Sum(t => t.arenaLevel));
-        Assert.Equal(2, player.standing);
-        Assert.Equal(gm.ArenaTrack.points[1], gm.team.points);
-        Assert.Contains("UIArenaResults/slots1/pointsLabel: +" + gm.ArenaTrack.points[1], Boot.Screen());
+        Assert.Equal(3, player.standing);
+        Assert.Equal(gm.ArenaTrack.points[2], gm.team.points);
+        Assert.Contains("UIArenaResults/slots2/pointsLabel: +" + gm.ArenaTrack.points[2], Boot.Screen());
+
+        // the bots wreck each other down to one after the loss: no win for the wrecked player
+        Batter(bot, 0);
+        Ram(bot, last, bot.transform.forward, 10f);
+        Assert.Equal(1f, bot.damage);
+        Engine.Run(3f);
+        Assert.Equal(1, gm.team.arenaLevel);
+        Assert.Equal(gm.ArenaTrack.points[2], gm.team.points);
+        Assert.DoesNotContain("WINNER", Boot.Screen());
 
         Boot.Send("UIArenaResults", "onContinueButton");
         Boot.Send("UIArenaResults", "onExitButton");
         Engine.Run(5f);
         Assert.True(gm.mainmenu.gameObject.activeInHierarchy);
-        Assert.Contains("UIheader/pointsLabel: " + gm.ArenaTrack.points[1] + " PTS", Boot.Screen());
+        Assert.Contains("UIheader/pointsLabel: " + gm.ArenaTrack.points[2] + " PTS", Boot.Screen());
         Assert.Empty(Engine.errors);
     }
 }

@@ -99,6 +99,17 @@ public class MultiplayerTests
             Assert.False(PhotonNetwork.connected);
             Assert.True(gm.tuning.gameObject.activeInHierarchy);
             Assert.False(gm.matchmakingUI.gameObject.activeInHierarchy);
+
+            // qualify from the lobby leaves the room and the matchmaker too
+            Boot.Send("UItuning", "OnContinueBtn");
+            Engine.Run(6f);
+            Assert.NotNull(PhotonNetwork.room);
+            Boot.Send("UImatchmaking", "OnQualifyButton");
+            Engine.Run(6f);
+            Assert.False(PhotonNetwork.connected);
+            Assert.False(gm.matchmaker.gameObject.activeSelf);
+            Assert.Equal(RaceType.qualify, gm.menuMode);
+            Assert.True(gm.tuning.gameObject.activeInHierarchy);
             Assert.Empty(Engine.errors);
         }
         finally { PhotonNetwork.noNetwork = false; }

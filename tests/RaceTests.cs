@@ -95,6 +95,10 @@ public class RaceTests
     {
         gameManager gm = Boot.Fresh();
         Race_Manager race = Enter(true, "UImainMenu.OnTrack01Button", "UIModeMenu.OnHotLapBtn", "UIModeMenu.OnContinueBtn");
+        Assert.Equal(flagType.green, gm.HUD.flagMode);
+        gm.HUD.SetFlag(flagType.black);     // a black flag while the green one still flashes stays black
+        Engine.Run(6f);
+        Assert.Equal(gm.HUD.blackFlagColor, gm.HUD.flagSprite.color);
         Engine.Run(2f);
         Boot.Send("UIHUD", "onPauseButton");
         Transform car = race.RegisteredRacers[0].controller.transform;

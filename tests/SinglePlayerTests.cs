@@ -80,6 +80,9 @@ public class SinglePlayerTests
         int level = gm.tracks[0].ladderLevel;
         int standing = Race(gm, 70f, "OnLadderBtn");    // the bots pull away while the player coasts
         Assert.InRange(standing, 2, 7);
+        // rubberbanding: the last bot, far behind, has more power than the leader
+        var racers = gm.RaceManager.RegisteredRacers;
+        Assert.True(racers[racers.Count - 1].controller.GetComponent<Drivetrain>().maxPower > racers[0].controller.GetComponent<Drivetrain>().maxPower);
         Assert.Equal(ladder.getPrize(standing, level), (int)gameManager.credits);
         Assert.Equal(level, gm.tracks[0].ladderLevel);
         Assert.Equal(0f, gm.spResults.winnerSprite.alpha);

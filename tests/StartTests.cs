@@ -26,6 +26,16 @@ public class StartTests
         Assert.Equal(12345, (int)gameManager.credits);
         Assert.Equal(4, gm.cars[0].teamColorID);
         Assert.Equal(77, gm.bots[2].points2015);
+
+        // a save from before the colour repair flag keeps the cars bought and painted on it
+        gm.cars[1].purchased = true;
+        gm.cars[1].teamColorID = 9;
+        gm.prefs.SaveGame();
+        Engine.Reset();
+        PlayerPrefs.SetInt("DF5EA", 0);
+        gm = Boot.Start();
+        Assert.True(gm.cars[1].purchased);
+        Assert.Equal(9, gm.cars[1].teamColorID);
     }
 
     [Fact]
