@@ -459,12 +459,13 @@ public class UIModeMenu : MonoBehaviour {
 	{
 		string prettyTime = "- - - -";
 		if (TimeValue > 0.0f) {
+			TimeValue = Mathf.Round(TimeValue * 1000f) / 1000f;
 			TimeSpan t = TimeSpan.FromSeconds(TimeValue);
 			float m = t.Minutes;
 			float s = t.Seconds;
 			// Milliseconds come from the raw float, not from the TimeSpan, so float rounding can
 			// show the last digit off by one.
-			float ms = (int)((TimeValue * 1000.0f) % 1000.0f);
+			float ms = (TimeValue * 1000.0f) % 1000.0f;
 			if (m > 0.0f){
 				prettyTime = string.Format(("{0:0}:{1:00}.{2:000}"),m,s,ms);
 			}

@@ -145,10 +145,11 @@ public class UIRaceLoading : MonoBehaviour {
 		if (TimeValue > 0) {
 			// TimeSpan splits off whole minutes and seconds. The millisecond part comes from the
 			// raw float, so 75.5 gives 1:15.500.
+			TimeValue = Mathf.Round(TimeValue * 1000f) / 1000f;
 			System.TimeSpan time = System.TimeSpan.FromSeconds(TimeValue);		
 			float min = time.Minutes;
 			float sec = time.Seconds;
-			float milli = (int)((TimeValue * 1000) % 1000);
+			float milli = (TimeValue * 1000) % 1000;
 			
 				if (min > 0) r = string.Format("{0:0}:{1:00}.{2:000}", min, sec, milli);
 				else r = string.Format("{1:00}.{2:000}", min, sec, milli) + " SEC";

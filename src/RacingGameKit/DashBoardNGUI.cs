@@ -340,10 +340,11 @@ namespace RacingGameKit
 			// Zero or negative times show this default.
 			string timeString = "00.000";
 				if (TimeValue > 0f) {
+					TimeValue = Mathf.Round(TimeValue * 1000f) / 1000f;
 					TimeSpan t = TimeSpan.FromSeconds(TimeValue);
 					// For example, 65.25 gives 1 minute, 5 seconds and 250 ms, shown as
 					// "1:05.250". TimeSpan.Minutes drops whole hours.
-					float minutes = ((TimeSpan)t).Minutes, seconds = ((TimeSpan)t).Seconds, milliseconds = (int)(((float)TimeValue*1000f)%1000); //truncates milliseconds to three places
+					float minutes = ((TimeSpan)t).Minutes, seconds = ((TimeSpan)t).Seconds, milliseconds = (((float)TimeValue*1000f)%1000); //milliseconds, rounded to three places above
 					if (minutes > 0)
 						timeString = string.Format("{0:0}:{1:00}.{2:000}", minutes, seconds, milliseconds);
 					else timeString = string.Format("{1:00}.{2:000}", minutes, seconds, milliseconds);
