@@ -20,13 +20,13 @@ public static class PhotonPlayerExtensions  {
 		// Only the keys in this hash are sent. Photon leaves the player's other properties as they
 		// are.
 		ExitGames.Client.Photon.Hashtable playerHash = new ExitGames.Client.Photon.Hashtable();
-		playerHash[(object)"gameCenterId"] = (object)gamecenterId;
+		playerHash["gameCenterId"] = gamecenterId;
 		PhotonNetwork.player.SetCustomProperties(playerHash);
 	} 
 	public static void SetGooglePlayID(this PhotonPlayer player, string googlePlayId)
     {
 		ExitGames.Client.Photon.Hashtable playerHash = new ExitGames.Client.Photon.Hashtable();
-		playerHash[(object)"googlePlayId"] = (object)googlePlayId;
+		playerHash["googlePlayId"] = googlePlayId;
 		PhotonNetwork.player.SetCustomProperties(playerHash);
 	}
  
@@ -36,27 +36,27 @@ public static class PhotonPlayerExtensions  {
 		ExitGames.Client.Photon.Hashtable playerHash = new ExitGames.Client.Photon.Hashtable();
 		// Colours are stored as Color.ToString() text, e.g. "RGBA(1.000, 0.500, 0.000, 1.000)",
 		// and getTeam turns them back into colours with Parse.
-		playerHash[(object)"color"] = (object)team.colour.ToString(); 
-		playerHash[(object)"aNum"] = (object)team.num.aNum;
-		playerHash[(object)"bNum"] = (object)team.num.bNum;
-		playerHash[(object)"cNum"] = (object)team.num.cNum;
-		playerHash[(object)"fill_color"] = (object)team.num.fill.ToString(); 
-		playerHash[(object)"inner_color"] = (object)team.num.inner.ToString(); 
-		playerHash[(object)"outer_color"] = (object)team.num.outer.ToString(); 		
-		playerHash[(object)"gridID"] = (object)team.gridID;
-		playerHash[(object)"points"] = (object)team.points;	
-		playerHash[(object)"races"] = (object)team.races;	
-		playerHash[(object)"wins_track01"] = (object)team.mpWinsTrack1;
-		playerHash[(object)"wins_track02"] = (object)team.mpWinsTrack2;
-		playerHash[(object)"wins_track03"] = (object)team.mpWinsTrack3;
-		playerHash[(object)"wins_track04"] = (object)team.mpWinsTrack4;
-		playerHash[(object)"wins_track05"] = (object)team.mpWinsTrack5;
-		playerHash[(object)"wins_track06"] = (object)team.mpWinsTrack6;	
-		playerHash[(object)"arenaLevel"] = (object)team.arenaLevel;			
-		playerHash[(object)"season"] = (object)team.season;	
-		playerHash[(object)"gameCenterId"] = (object)team.gameCenterId;				
-		playerHash[(object)"googlePlayId"] = (object)team.googlePlayId;			
-		playerHash[(object)"carID"] = (object)team.carID;				
+		playerHash["color"] = team.colour.ToString(); 
+		playerHash["aNum"] = team.num.aNum;
+		playerHash["bNum"] = team.num.bNum;
+		playerHash["cNum"] = team.num.cNum;
+		playerHash["fill_color"] = team.num.fill.ToString(); 
+		playerHash["inner_color"] = team.num.inner.ToString(); 
+		playerHash["outer_color"] = team.num.outer.ToString(); 		
+		playerHash["gridID"] = team.gridID;
+		playerHash["points"] = team.points;	
+		playerHash["races"] = team.races;	
+		playerHash["wins_track01"] = team.mpWinsTrack1;
+		playerHash["wins_track02"] = team.mpWinsTrack2;
+		playerHash["wins_track03"] = team.mpWinsTrack3;
+		playerHash["wins_track04"] = team.mpWinsTrack4;
+		playerHash["wins_track05"] = team.mpWinsTrack5;
+		playerHash["wins_track06"] = team.mpWinsTrack6;	
+		playerHash["arenaLevel"] = team.arenaLevel;			
+		playerHash["season"] = team.season;	
+		playerHash["gameCenterId"] = team.gameCenterId;				
+		playerHash["googlePlayId"] = team.googlePlayId;			
+		playerHash["carID"] = team.carID;				
 				
 		// The team name is carried as the Photon player name, not as a custom property. getTeam
 		// reads it back from player.name.
@@ -77,78 +77,78 @@ public static class PhotonPlayerExtensions  {
 		team.name =player.name;
 	
  		//cosmetics
-		if(playerHash[(object)"color"]!=null) {
-			team.colour = new Color().Parse( playerHash[(object)"color"].ToString() );
+		if(playerHash["color"]!=null) {
+			team.colour = new Color().Parse( playerHash["color"].ToString() );
 		}
-		if(playerHash[(object)"aNum"]!=null) {
-			team.num.aNum = ParseIntProperty(playerHash[(object)"aNum"], team.num.aNum); 
+		if(playerHash["aNum"]!=null) {
+			team.num.aNum = ParseIntProperty(playerHash["aNum"], team.num.aNum); 
 		}
-		if(playerHash[(object)"bNum"]!=null) {
-			team.num.bNum = ParseIntProperty(playerHash[(object)"bNum"], team.num.bNum); 
+		if(playerHash["bNum"]!=null) {
+			team.num.bNum = ParseIntProperty(playerHash["bNum"], team.num.bNum); 
 		}
-		if(playerHash[(object)"cNum"]!=null) {
-			team.num.cNum = ParseIntProperty(playerHash[(object)"cNum"], team.num.cNum); 
+		if(playerHash["cNum"]!=null) {
+			team.num.cNum = ParseIntProperty(playerHash["cNum"], team.num.cNum); 
 		}
-		if(playerHash[(object)"fill_color"]!=null) {
-			team.num.fill = new Color().Parse( playerHash[(object)"fill_color"].ToString() );
+		if(playerHash["fill_color"]!=null) {
+			team.num.fill = new Color().Parse( playerHash["fill_color"].ToString() );
 		}		
-		if(playerHash[(object)"inner_color"]!=null) {
-			team.num.inner = new Color().Parse( playerHash[(object)"inner_color"].ToString() );
+		if(playerHash["inner_color"]!=null) {
+			team.num.inner = new Color().Parse( playerHash["inner_color"].ToString() );
 		}
-		if(playerHash[(object)"outer_color"]!=null) {
-			team.num.outer = new Color().Parse( playerHash[(object)"outer_color"].ToString() );
+		if(playerHash["outer_color"]!=null) {
+			team.num.outer = new Color().Parse( playerHash["outer_color"].ToString() );
 		}
  
-		if (playerHash [(object)"gridID"] != null) {
-			team.gridID = ParseIntProperty(playerHash [(object)"gridID" ], team.gridID);
+		if (playerHash ["gridID"] != null) {
+			team.gridID = ParseIntProperty(playerHash ["gridID" ], team.gridID);
 		} 
-		if (playerHash [(object)"points"] != null) {
-			team.points = ParseIntProperty(playerHash [(object)"points" ], team.points);
+		if (playerHash ["points"] != null) {
+			team.points = ParseIntProperty(playerHash ["points" ], team.points);
 		} 	
-		if (playerHash [(object)"races"] != null) {
-			team.races = ParseIntProperty(playerHash [(object)"races" ], team.races);
+		if (playerHash ["races"] != null) {
+			team.races = ParseIntProperty(playerHash ["races" ], team.races);
 		} 	
-		if (playerHash [(object)"wins_track01"] != null) {
-			team.mpWinsTrack1 = ParseIntProperty(playerHash [(object)"wins_track01" ], team.mpWinsTrack1);
+		if (playerHash ["wins_track01"] != null) {
+			team.mpWinsTrack1 = ParseIntProperty(playerHash ["wins_track01" ], team.mpWinsTrack1);
 		} 
-		if (playerHash [(object)"wins_track02"] != null) {
-			team.mpWinsTrack2 = ParseIntProperty(playerHash [(object)"wins_track02" ], team.mpWinsTrack2);
+		if (playerHash ["wins_track02"] != null) {
+			team.mpWinsTrack2 = ParseIntProperty(playerHash ["wins_track02" ], team.mpWinsTrack2);
 		} 	
-		if (playerHash [(object)"wins_track03"] != null) {
-			team.mpWinsTrack3 = ParseIntProperty(playerHash [(object)"wins_track03" ], team.mpWinsTrack3);
+		if (playerHash ["wins_track03"] != null) {
+			team.mpWinsTrack3 = ParseIntProperty(playerHash ["wins_track03" ], team.mpWinsTrack3);
 		} 	
-		if (playerHash [(object)"wins_track04"] != null) {
-			team.mpWinsTrack4 = ParseIntProperty(playerHash [(object)"wins_track04" ], team.mpWinsTrack4);
+		if (playerHash ["wins_track04"] != null) {
+			team.mpWinsTrack4 = ParseIntProperty(playerHash ["wins_track04" ], team.mpWinsTrack4);
 		} 		
-		if (playerHash [(object)"wins_track05"] != null) {
-			team.mpWinsTrack5 = ParseIntProperty(playerHash [(object)"wins_track05" ], team.mpWinsTrack5);
+		if (playerHash ["wins_track05"] != null) {
+			team.mpWinsTrack5 = ParseIntProperty(playerHash ["wins_track05" ], team.mpWinsTrack5);
 		} 	
-		if (playerHash [(object)"wins_track06"] != null) {
-			team.mpWinsTrack6 = ParseIntProperty(playerHash [(object)"wins_track06" ], team.mpWinsTrack6);
+		if (playerHash ["wins_track06"] != null) {
+			team.mpWinsTrack6 = ParseIntProperty(playerHash ["wins_track06" ], team.mpWinsTrack6);
 		} 
-		if (playerHash [(object)"arenaLevel"] != null) {
-			team.arenaLevel = ParseIntProperty(playerHash [(object)"arenaLevel" ], team.arenaLevel);
+		if (playerHash ["arenaLevel"] != null) {
+			team.arenaLevel = ParseIntProperty(playerHash ["arenaLevel" ], team.arenaLevel);
 		} 	
 		// A stored or default 0 reads as 1. Other values, negatives included, pass through
 		// unchanged.
 		if (team.arenaLevel == 0 ) {
 			team.arenaLevel++;
 		} 
-		if (playerHash [(object)"season"] != null) {
-			team.season = ParseIntProperty(playerHash [(object)"season" ], team.season);
+		if (playerHash ["season"] != null) {
+			team.season = ParseIntProperty(playerHash ["season" ], team.season);
 		} 	
 		// Same rule as arenaLevel: a season of 0 reads as 1.
 		if (team.season == 0 ) {
 			team.season++;
 		} 		
-		if (playerHash [(object)"gameCenterId"] != null) {
-			team.gameCenterId = (((object)playerHash [(object)"gameCenterId" ] ).ToString() );
+		if (playerHash ["gameCenterId"] != null) {
+			team.gameCenterId = playerHash ["gameCenterId" ].ToString();
 		} 
-		if (playerHash [(object)"googlePlayId"] != null) {
-			team.googlePlayId = (((object)playerHash [(object)"googlePlayId" ] ).ToString() );
+		if (playerHash ["googlePlayId"] != null) {
+			team.googlePlayId = playerHash ["googlePlayId" ].ToString();
 		} 
-		if (playerHash [(object)"carID"] != null) {
-			team.carID= ParseIntProperty(playerHash [(object)"carID" ], team.carID);
+		if (playerHash ["carID"] != null) {
+			team.carID= ParseIntProperty(playerHash ["carID" ], team.carID);
 		} 
 		
 		return team;
@@ -172,8 +172,8 @@ public static class PhotonPlayerExtensions  {
 	/// </summary>
 	public static int getGridID (this PhotonPlayer player) {
 		int gridID = 0;
-		if (player.customProperties[(object)"gridID"]!=null) {
-			gridID = ParseIntProperty(player.customProperties[(object)"gridID"], gridID);
+		if (player.customProperties["gridID"]!=null) {
+			gridID = ParseIntProperty(player.customProperties["gridID"], gridID);
 		} 
 		return gridID;
 	}
@@ -186,7 +186,7 @@ public static class PhotonPlayerExtensions  {
 	/// </summary>
 	public static void SetToReady(this PhotonPlayer player){
 		ExitGames.Client.Photon.Hashtable playerHash = new ExitGames.Client.Photon.Hashtable();
-		playerHash[(object)"isReady"] = "true"; 
+		playerHash["isReady"] = "true"; 
 		PhotonNetwork.player.SetCustomProperties(playerHash);
 	}
 	
@@ -196,7 +196,7 @@ public static class PhotonPlayerExtensions  {
 	/// </summary>
 	public static bool isReady (this PhotonPlayer player) {
 		bool ready = false;
-		if (player.customProperties[(object)"isReady"]!=null) {
+		if (player.customProperties["isReady"]!=null) {
 			ready =  true;
 		}
 		return ready ;
@@ -215,9 +215,9 @@ public static class RoomExtensions  {
 	/// </summary>
 	public static int getTier (this Room room) {
 		int tier = 0 ;
-		if (room.customProperties[(object)"tier"]!=null) {
+		if (room.customProperties["tier"]!=null) {
 			int parsedTier;
-			if (int.TryParse(((object)room.customProperties[(object)"tier"]).ToString (), out parsedTier)) {
+			if (int.TryParse(room.customProperties["tier"].ToString (), out parsedTier)) {
 				tier = parsedTier;
 			}
 		}
@@ -231,15 +231,15 @@ public static class RoomExtensions  {
 	public static void SetTier(this Room room, int tier){
 		Debug.Log ("changing room to tier-"+ tier +  "...");
 		ExitGames.Client.Photon.Hashtable roomHash = new ExitGames.Client.Photon.Hashtable();
-		roomHash[(object)"tier"] = tier;
+		roomHash["tier"] = tier;
 		PhotonNetwork.room.SetCustomProperties(roomHash); 
 	}	
 	
 	public static int getTrack (this Room room) {
 		int track = 1 ;
-		if (room.customProperties[(object)"track"]!=null) {
+		if (room.customProperties["track"]!=null) {
 			int parsedTrack;
-			if (int.TryParse(((object)room.customProperties[(object)"track"]).ToString (), out parsedTrack)) {
+			if (int.TryParse(room.customProperties["track"].ToString (), out parsedTrack)) {
 				track = parsedTrack;
 			}
 		}
