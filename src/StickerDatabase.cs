@@ -92,7 +92,7 @@ public class StickerDatabase : MonoBehaviour {
 			get { 
 				// Loaded from Resources on every access and not cached.
 				string fullPath = "Textures/Hood Stickers/" + textureName;
-				return Resources.Load<Texture2D>(fullPath) as Texture2D; } 
+				return Resources.Load<Texture2D>(fullPath); } 
 		}
 
 	}

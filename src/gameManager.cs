@@ -493,7 +493,7 @@ public class gameManager : MonoBehaviour
 		// Assumes an object tagged raceManager exists in the loaded track; without one this
 		// throws.
 		GameObject raceManager = GameObject.FindWithTag("raceManager");
-		RaceManager = raceManager.GetComponent<Race_Manager>() as Race_Manager;
+		RaceManager = raceManager.GetComponent<Race_Manager>();
 		
 		
 		menuCar.Close();

@@ -363,7 +363,7 @@ public class preferencesManager : MonoBehaviour
 
             // My Car
 
-            gm.cars[4].teamColorID = (int)gm.mainColourDefaults[UnityEngine.Random.Range(0, gm.mainColourDefaults.Length)];
+            gm.cars[4].teamColorID = gm.mainColourDefaults[UnityEngine.Random.Range(0, gm.mainColourDefaults.Length)];
             gm.cars[4].fillColorID = teamColour;
             gm.cars[4].innerColorID = fallbackInner;
             gm.cars[4].outerColorID = fallbackOuter;
