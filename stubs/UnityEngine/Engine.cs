@@ -303,7 +303,7 @@ namespace UnityEngine
         {
             c.done = true;
             foreach (var w in routines.ToArray())
-                if (!w.done && w.wait == (object)c && Object.Alive(w.owner) && w.owner.go.activeInHierarchy) Advance(w);
+                if (!w.done && w.wait == c && Object.Alive(w.owner) && w.owner.go.activeInHierarchy) Advance(w);
         }
 
         static bool Ready(Coroutine c, int phase)
