@@ -60,9 +60,7 @@ public static class Device
     {
         get
         {
-            string deviceName = "Android Device";
-                        
-            return deviceName; 
+            return "Android Device"; 
         }
     }
 
@@ -79,9 +77,7 @@ public static class Device
     {
         get
         {
-            bool isSlow = false;            
-
-            return isSlow;
+            return false;
             
         }
     } 

@@ -442,8 +442,7 @@ public class MultiplayerManager : MonoBehaviour
                     float startPower = botTrackSettings[trackIndex].startPower;
                     float normalPower = botTrackSettings[trackIndex].normalPower;
                     float mass = botTrackSettings[trackIndex].mass;
-                    float drag = 0;
-                    drag = 0.09f;
+                    float drag = 0.09f;
                     if (botID == 3) { drag = 0.12f; }
                     if (botID == 4) { drag = 0.15f; }
                     float steerFactor = botTrackSettings[trackIndex].steerFactor;

@@ -33,8 +33,7 @@ public class UIbaseclass : MonoBehaviour {
 		int numLaps = racerList[playerStanding-1].RacerLapTimes.Count;
 		// This is the most recent lap time, so the player must already have at least one lap
 		// recorded.
-		float laptime = racerList[playerStanding-1].RacerLapTimes[numLaps-1];
-		return laptime;
+		return racerList[playerStanding-1].RacerLapTimes[numLaps-1];
 	}
 	
 	//gap time to the leader, or to second place when the player leads

@@ -24,8 +24,7 @@ public static class VideoAds
         if (Advertisement.isSupported)
         {
             Advertisement.allowPrecache = true;
-            string gameId = string.Empty;
-            gameId = "YOUR_UNITY_ADS_GAME_ID";
+            string gameId = "YOUR_UNITY_ADS_GAME_ID";
             Advertisement.Initialize(gameId, false);
         }
         else Debug.Log("Unity Ads not supported");

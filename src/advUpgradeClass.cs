@@ -18,7 +18,6 @@ public class sliderValues {
 	/// it returns 15.
 	/// </summary>
 	public float getSetting(){
-		float temp = Mathf.Lerp(min, max, sliderValue);
-		return temp;
+		return Mathf.Lerp(min, max, sliderValue);
 	}
 }

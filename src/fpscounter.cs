@@ -28,8 +28,7 @@ public class fpscounter : MonoBehaviour
         {
             // display two fractional digits (f2 format)
             float fps = accum / frames;
-            string format = System.String.Format("{0:F2} FPS", fps);
-            label.text = format;
+            label.text = System.String.Format("{0:F2} FPS", fps);
 
             timeleft = updateInterval;
             accum = 0.0f;
