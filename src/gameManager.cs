@@ -166,42 +166,42 @@ public class gameManager : MonoBehaviour
 	{
 		// NOTE: returns a float which translates to a percentage value for how much damage caused by collisions is added to overall vehicle damage
 		
-		int _track = team.track - 1;
+		int trackIndex = team.track - 1;
 		// Read before the switch, so singlePlayer.trackSettings must have an entry for the current
 		// track even in modes that never use it.
-		SinglePlayerManager.trackSettingsClass _tSettings = singlePlayer.trackSettings[_track];
-        float _multi = 1;
+		SinglePlayerManager.trackSettingsClass trackSettings = singlePlayer.trackSettings[trackIndex];
+        float multiplier = 1;
 		switch(menuMode)
 		{
         	case RaceType.singleplayer:
-				SinglePlayerManager.Mode spMode = tracks[_track].spSelectedMode;
+				SinglePlayerManager.Mode spMode = tracks[trackIndex].spSelectedMode;
 				switch(spMode)
 				{
         			case SinglePlayerManager.Mode.ladder:
-        				_multi = _tSettings.ladder.damageMultiplier;
+        				multiplier = trackSettings.ladder.damageMultiplier;
         				break;
         			case SinglePlayerManager.Mode.endurance:
-						_multi = _tSettings.endurance.damageMultiplier;
+						multiplier = trackSettings.endurance.damageMultiplier;
 						break;
 					case SinglePlayerManager.Mode.regulation:
-						difficultyType difficulty = _tSettings.regulation.Difficulty;
+						difficultyType difficulty = trackSettings.regulation.Difficulty;
 						// The difficulty enum value is used as an index, so perDifficultySettings
 						// must have one entry per difficultyType value in enum order.
-						_multi = _tSettings.regulation.perDifficultySettings[(int)difficulty].damageMultiplier;
+						multiplier = trackSettings.regulation.perDifficultySettings[(int)difficulty].damageMultiplier;
 						break;
 				}
 				break;
                 case RaceType.hotLap:
-            	_multi = _tSettings.hotLap.damageMultiplier;
+            	multiplier = trackSettings.hotLap.damageMultiplier;
             	break;
                 case RaceType.practice:
-            	_multi = 0;
+            	multiplier = 0;
             	break;
         		default:
-        			_multi = tracks[_track].damageMultiplier;
+        			multiplier = tracks[trackIndex].damageMultiplier;
         			break;
         }
-        return _multi;
+        return multiplier;
     }
 	
 	/// <summary>
@@ -211,38 +211,38 @@ public class gameManager : MonoBehaviour
 	public float getTrackMaxDamage()
 	{
 		
-		int _track = team.track - 1;
-		SinglePlayerManager.trackSettingsClass _tSettings = singlePlayer.trackSettings[_track];
-        float _multi = 1f;
+		int trackIndex = team.track - 1;
+		SinglePlayerManager.trackSettingsClass trackSettings = singlePlayer.trackSettings[trackIndex];
+        float maxDamage = 1f;
 		switch(menuMode)
 		{
         	case RaceType.singleplayer:
-				SinglePlayerManager.Mode spMode = tracks[_track].spSelectedMode;
+				SinglePlayerManager.Mode spMode = tracks[trackIndex].spSelectedMode;
 				switch(spMode)
 				{
         			case SinglePlayerManager.Mode.ladder:
-        				_multi = _tSettings.ladder.maxDamage;
+        				maxDamage = trackSettings.ladder.maxDamage;
         				break;
         			case SinglePlayerManager.Mode.endurance:
-						_multi = _tSettings.endurance.maxDamage;
+						maxDamage = trackSettings.endurance.maxDamage;
 						break;
 					case SinglePlayerManager.Mode.regulation:
-						difficultyType difficulty = _tSettings.regulation.Difficulty;
-						_multi = _tSettings.regulation.perDifficultySettings[(int)difficulty].maxDamage;
+						difficultyType difficulty = trackSettings.regulation.Difficulty;
+						maxDamage = trackSettings.regulation.perDifficultySettings[(int)difficulty].maxDamage;
 						break;
 				}
 				break;
 				case RaceType.hotLap:
-					_multi = _tSettings.hotLap.maxDamage;
+					maxDamage = trackSettings.hotLap.maxDamage;
         			break;
                 case RaceType.practice:
-            		_multi = 0;
+            		maxDamage = 0;
             		break;
         		default:
-        			_multi = tracks[_track].maxDamage;
+        			maxDamage = tracks[trackIndex].maxDamage;
         			break;
         }
-        return _multi;
+        return maxDamage;
     }
 
     public float getQualifyTime()
