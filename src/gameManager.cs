@@ -573,8 +573,8 @@ public class gameManager : MonoBehaviour
 		}
 
 		// Scene names are zero-padded, e.g. ID 3 gives "track03".
-		string _trackName = "track" + ID.ToString("00");
-        PhotonNetwork.LoadLevel(_trackName);
+		string trackName = "track" + ID.ToString("00");
+        PhotonNetwork.LoadLevel(trackName);
     }
 	#endregion
 	
@@ -929,10 +929,10 @@ public class gameManager : MonoBehaviour
 	
 	public teamClass getRandomBotTeam(bool throwaways)
 	{
-		int _id = UnityEngine.Random.Range(0, bots.Length);
+		int botIndex = UnityEngine.Random.Range(0, bots.Length);
 		// The returned team is the shared element of bots, not a copy, so setting track below
 		// changes that bot entry for every later caller too.
-		teamClass output = bots[_id];
+		teamClass output = bots[botIndex];
 		
 		// 20% of the time use a randomly generated driver/car
 		if(throwaways && Random.Range(0, 5) == 0)output = getRandomTeam();
