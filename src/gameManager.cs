@@ -993,8 +993,8 @@ public class gameManager : MonoBehaviour
 	{
 		int output;
 		// Half the time a digit 0 to 9, otherwise the value 10.
-		int test = UnityEngine.Random.Range(0, 2);
-		if(test == 0)
+		int coinFlip = UnityEngine.Random.Range(0, 2);
+		if(coinFlip == 0)
 		{
 			output = UnityEngine.Random.Range(0, 10);
 		}
