@@ -16,23 +16,23 @@ public static class intExtensions {
     /// </summary>
     public static string ToSuffix(this int value)
     {
-        string rtntwo=string.Empty;
+        string suffix=string.Empty;
         if(value==1)
         {
-            rtntwo="st";
+            suffix="st";
         }
         else if (value==2)
         {
-            rtntwo="nd";
+            suffix="nd";
         }
         else if (value==3)
         {
-            rtntwo="rd";
+            suffix="rd";
         }
         else
         {
-            rtntwo = "th";
+            suffix = "th";
         }
-        return rtntwo;
+        return suffix;
     }
 }
