@@ -87,11 +87,11 @@ public class GameServices : MonoBehaviour {
 	/// </summary>
 	void authenticationSucceededEvent( string param ) {
 		Debug.Log("Google Play Services authenticationSucceededEvent: " + param);
-		Prime31.GPGPlayerInfo i = PlayGameServices.getLocalPlayerInfo();
+		Prime31.GPGPlayerInfo playerInfo = PlayGameServices.getLocalPlayerInfo();
 		
-		gameManager.Instance.team.googlePlayId = i.playerId;
+		gameManager.Instance.team.googlePlayId = playerInfo.playerId;
 		
-		string name = i.name;
+		string name = playerInfo.name;
 		// An empty profile name falls back to the configured default.
 		if(string.IsNullOrEmpty(name)) {name = gameManager.Instance.fallbackPlayerName;}
 		gameManager.Instance.team.name = name;
@@ -99,7 +99,7 @@ public class GameServices : MonoBehaviour {
 		if(PhotonNetwork.connected) {
 			PhotonNetwork.player.SetGooglePlayID(gameManager.Instance.team.googlePlayId);
 		}
-		if (OnPlayerDataLoaded != null) OnPlayerDataLoaded(new PlayerData { playerId = i.playerId });
+		if (OnPlayerDataLoaded != null) OnPlayerDataLoaded(new PlayerData { playerId = playerInfo.playerId });
 	}
 	
 	#endregion
