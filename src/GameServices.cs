@@ -181,13 +181,13 @@ public class GameServices : MonoBehaviour {
 		}
 		
 		//Single player
-		int multiTrackA = 0;
+		int tracksWithEnduranceWin = 0;
 		foreach(trackClass t in tracks) {
 			if(t.enduranceLevel > 1) {
-				multiTrackA++;
+				tracksWithEnduranceWin++;
 			}
 		}
-		if(multiTrackA > 0) {SubmitAchievement(4);}
+		if(tracksWithEnduranceWin > 0) {SubmitAchievement(4);}
 		
 		//Career
 		if(gameManager.Instance.team.season > 1) {SubmitAchievement(5);}
