@@ -270,8 +270,8 @@ public static class colorExtensions  {
         // Skips the 5-char "RGBA(" prefix and keeps the next 26 chars, which are four 5-char
         // numbers joined by ", ". Each component must keep that width.
         sColor = sColor.Substring(5, 26);
-        string[] t = sColor.Split(new char[] { ',' });
-        if (t.Length < 4)
+        string[] parts = sColor.Split(new char[] { ',' });
+        if (parts.Length < 4)
         {
             return col;
         }
@@ -280,7 +280,7 @@ public static class colorExtensions  {
         for (int i = 0; i < 4; i++)
         {
           	float value;
-          	if (!float.TryParse(t[i], out value))
+          	if (!float.TryParse(parts[i], out value))
           	{
           		return col;
           	}
