@@ -75,20 +75,20 @@ public class carNumberRenderer : MonoBehaviour {
 		// releases the temporary texture. RenderTexture.active goes back to the screen first.
 		RenderTexture rt = RenderTexture.GetTemporary(resolution,resolution,24, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
 		cam.targetTexture = rt;
-        Texture2D b = new Texture2D(resolution, resolution, TextureFormat.ARGB32, true);
+        Texture2D texture = new Texture2D(resolution, resolution, TextureFormat.ARGB32, true);
         cam.Render();
         RenderTexture.active = rt;
-        b.ReadPixels(new Rect(0f,0f,resolution,resolution), 0, 0);
+        texture.ReadPixels(new Rect(0f,0f,resolution,resolution), 0, 0);
         RenderTexture.active = null;
         RenderTexture.ReleaseTemporary(rt);
-        b.Apply();
+        texture.Apply();
 		
-		b.wrapMode = TextureWrapMode.Clamp;
-		b.anisoLevel = 3;
-		b.filterMode = FilterMode.Trilinear;
+		texture.wrapMode = TextureWrapMode.Clamp;
+		texture.anisoLevel = 3;
+		texture.filterMode = FilterMode.Trilinear;
 		
 		
 		cam.targetTexture = null;
-		return b;
+		return texture;
 	}
 }
