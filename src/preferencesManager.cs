@@ -327,7 +327,7 @@ public class preferencesManager : MonoBehaviour
             // The four-digit format pads the number, so 7 becomes "ROOKIE0007".
             gm.fallbackPlayerName = "ROOKIE" + UnityEngine.Random.Range(0, 9999).ToString("0000");
 
-            int teamColour = 128;
+            int fallbackFill = 128;
 
             int fallbackInner = 108;
             int fallbackOuter = 108;
@@ -347,7 +347,7 @@ public class preferencesManager : MonoBehaviour
             gm.cars[0].purchased = false;
 
             gm.cars[0].teamColorID = 37;
-            gm.cars[0].fillColorID = teamColour;
+            gm.cars[0].fillColorID = fallbackFill;
             gm.cars[0].innerColorID = fallbackInner;
             gm.cars[0].outerColorID = fallbackOuter;
             gm.cars[0].aNum = a;
@@ -364,7 +364,7 @@ public class preferencesManager : MonoBehaviour
             // My Car
 
             gm.cars[4].teamColorID = gm.mainColourDefaults[UnityEngine.Random.Range(0, gm.mainColourDefaults.Length)];
-            gm.cars[4].fillColorID = teamColour;
+            gm.cars[4].fillColorID = fallbackFill;
             gm.cars[4].innerColorID = fallbackInner;
             gm.cars[4].outerColorID = fallbackOuter;
             gm.cars[4].aNum = a;
