@@ -344,7 +344,7 @@ namespace RacingGameKit
 					TimeSpan t = TimeSpan.FromSeconds(TimeValue);
 					// For example, 65.25 gives 1 minute, 5 seconds and 250 ms, shown as
 					// "1:05.250". TimeSpan.Minutes drops whole hours.
-					float minutes = ((TimeSpan)t).Minutes, seconds = ((TimeSpan)t).Seconds, milliseconds = (((float)TimeValue*1000f)%1000); //milliseconds, rounded to three places above
+					float minutes = t.Minutes, seconds = t.Seconds, milliseconds = ((TimeValue*1000f)%1000); //milliseconds, rounded to three places above
 					if (minutes > 0)
 						timeString = string.Format("{0:0}:{1:00}.{2:000}", minutes, seconds, milliseconds);
 					else timeString = string.Format("{1:00}.{2:000}", minutes, seconds, milliseconds);
