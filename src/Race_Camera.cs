@@ -25,8 +25,7 @@ public class Race_Camera : MonoBehaviour
     public int LockFPSTo = 30;
 
     /// <summary>
-    /// firstperson takes the value 0, so the int comparison in LateUpdate matches the enum
-    /// comparison.
+    /// firstperson takes the value 0.
     /// </summary>
     public enum modetype
     {
@@ -197,7 +196,7 @@ public class Race_Camera : MonoBehaviour
         }
         // The camera is parented here, so only local rotation is set. Yaw is damped; pitch and
         // roll are copied.
-        if ((int)mode == (int)modetype.firstperson)
+        if (mode == modetype.firstperson)
         {
             float currentRotationAngle = Mathf.LerpAngle(t.localEulerAngles.y, target.localEulerAngles.y + CameraAngle, RotationDamping * Time.deltaTime);
             t.localRotation = Quaternion.Euler(target.localEulerAngles.x, currentRotationAngle, target.localEulerAngles.z);
