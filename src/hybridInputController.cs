@@ -58,7 +58,7 @@ public class hybridInputController : CarController, IRGKRacer {
 		steerInput = Input.GetAxisRaw(steerAxis) + HUD.steerInput;
 		
 		// Scheme 0 adds device tilt, then applies both sensitivities and clamps to -1..1.
-		if (controlScheme == 0) {
+		if (controlScheme == controlscheme.tiltSteering) {
 			steerInput += Mathf.Clamp(Input.acceleration.x, -1f,1f);
 			steerInput *= steeringSensitivity;
 			steerInput *= optionsSteeringSensitivity;
