@@ -196,18 +196,18 @@ public class ArenaManager : MonoBehaviour {
 		car.GetComponent<ArenaPlayerRecoverer>().sp = spawnPoint;
 		// setup
 		vehicleController carController = car.GetComponent<vehicleController>();
-		ArenaCarController botController = car.GetComponent<ArenaCarController>();
+		ArenaCarController playerController = car.GetComponent<ArenaCarController>();
 		// register player
-		cars.Add(botController);
+		cars.Add(playerController);
 		carController.SetupSkidmarks(skidmarks);
 		carController.loadTeamData(team);
-		botController.InitPlayer(team);
-		gm.widgets.arenaStandings.registerCar(botController, team);
+		playerController.InitPlayer(team);
+		gm.widgets.arenaStandings.registerCar(playerController, team);
 		carController.loadSettings(gm.upgradeModules, gm.advancedModules, gm.settingsMenu.getSteeringSetting()); 
 		// tell listeners about arena player spawn
 		OnArenaPlayerCarSpawn(car.transform);
 		
-		return botController;
+		return playerController;
 	}
 	
 	IEnumerator EndRace (bool isWinner) {
