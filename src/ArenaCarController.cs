@@ -269,12 +269,12 @@ public class ArenaCarController : MonoBehaviour, IComparable<ArenaCarController>
 
 	void RefreshPanel (panel p) {
 		// This is the fraction of health lost, not health left.
-		float currentHealth = (p.maxHealth - p.health) / p.maxHealth;
+		float healthLost = (p.maxHealth - p.health) / p.maxHealth;
 		// A panel detaches at 40% loss only if it has a detached mesh. Otherwise it stops at the
 		// damaged mesh from 30% loss.
-		if (currentHealth >= 0.4f && p.detachedMesh != null && p.state<panel.State.detached) {
+		if (healthLost >= 0.4f && p.detachedMesh != null && p.state<panel.State.detached) {
 			p.Detach(r.velocity, r.angularVelocity);
-		} else if (currentHealth > 0.3f && p.state<panel.State.damaged) {
+		} else if (healthLost > 0.3f && p.state<panel.State.damaged) {
 			p.ShowDamagedMesh();
 		}
 	}
@@ -412,10 +412,10 @@ public class ArenaCarController : MonoBehaviour, IComparable<ArenaCarController>
 	void RefreshDrag () {
 		float newDrag = baseDrag;
 		for (int i = 0; i < panels.Length; i++) {	
-			float currentHealth = (panels[i].maxHealth - panels[i].health) / panels[i].maxHealth;
+			float healthLost = (panels[i].maxHealth - panels[i].health) / panels[i].maxHealth;
 			// Each panel adds up to 0.01 drag, linearly with its loss. Six fully broken panels
 			// give baseDrag + 0.06.
-			newDrag += Mathf.Lerp(0, 0.01f, currentHealth);
+			newDrag += Mathf.Lerp(0, 0.01f, healthLost);
 		}
 		
 		r.drag = newDrag;
