@@ -369,11 +369,11 @@ public class SinglePlayerManager : MonoBehaviour
         // ----------------- single race
         case Mode.regulation:
 
-            difficultyType b = settings.regulation.Difficulty;                                                   // card difficulty
+            difficultyType difficulty = settings.regulation.Difficulty;                                          // card difficulty
 
             // The difficulty enum value is used as the list index, so perDifficultySettings must
             // hold one entry per difficulty in enum order.
-            prizeMoney = settings.regulation.perDifficultySettings[(int)b].getPrizeForStanding(standing);
+            prizeMoney = settings.regulation.perDifficultySettings[(int)difficulty].getPrizeForStanding(standing);
             break;
         }
 
@@ -394,10 +394,10 @@ public class SinglePlayerManager : MonoBehaviour
                 // single race
                 case Mode.regulation:
 
-                    difficultyType b = settings.regulation.Difficulty;                                                  // card difficulty
+                    difficultyType difficulty = settings.regulation.Difficulty;                                         // card difficulty
 
 
-                    racelaps = settings.regulation.perDifficultySettings[(int)b].laps;
+                    racelaps = settings.regulation.perDifficultySettings[(int)difficulty].laps;
                     break;
 
                 case Mode.endurance:
