@@ -133,29 +133,29 @@ public class ArenaBotAI : MonoBehaviour {
 	}
 	
 	bool isStuck() {
-		bool b = false;
+		bool stuck = false;
 		if(drivetrain.velo < 1.0f && drivetrain.rpm > 3000) {
-			b = true;
+			stuck = true;
 		}
-		return b;
+		return stuck;
 	}
 	
 	bool isFalling() {
-		bool b = false;
+		bool falling = false;
 		if(this.transform.position.y < -23f) {
-			b = true;
+			falling = true;
 		}
-		return b;
+		return falling;
 	}
 	
 	bool isUpsideDown() {
-		bool b = false;
+		bool upsideDown = false;
 		float z = this.transform.rotation.eulerAngles.z;
 		// eulerAngles.z lies in 0..360, so this means a roll of more than 60 degrees either way.
 		if(z > 60 && z < 300) {
-			b = true;
+			upsideDown = true;
 		}
-		return b;
+		return upsideDown;
 	}
 	#endregion
 }
