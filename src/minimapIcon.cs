@@ -92,10 +92,10 @@ public class minimapIcon : MonoBehaviour {
 			t.position = Vector3.Lerp(t.position, targetPos, Time.deltaTime);
 			
 			//update the z axis, using the standing
-			Vector3 t2 = t.localPosition;
+			Vector3 localPos = t.localPosition;
 			// Standing sets local z, 10 units per place, so each place sits at its own depth.
-			t2.z = standing*10f;
-			t.localPosition = t2;
+			localPos.z = standing*10f;
+			t.localPosition = localPos;
 		}
 	}
 }
