@@ -192,13 +192,13 @@ public class ChampRaceManager : MonoBehaviour {
 
 	void OnDriverFinished(Racer_Detail driver) {
 		// The last entry of lapStandings is taken as the finishing position.
-		int totalLaps = driver.lapStandings.Count;
-		totalLaps--;
+		int finalLap = driver.lapStandings.Count;
+		finalLap--;
 		
-		if (totalLaps < 0) {
+		if (finalLap < 0) {
 			Debug.LogWarning("final-lap should not be less than 0");
 		}
-		int lastLapPosition = driver.lapStandings[totalLaps];
+		int lastLapPosition = driver.lapStandings[finalLap];
 
 		if(!driver.IsPlayer) {	//AI vehicles
 			gm.championshipResults.AddIfActive(driver);
