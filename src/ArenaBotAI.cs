@@ -59,17 +59,17 @@ public class ArenaBotAI : MonoBehaviour {
 			Vector3 direction = target.position - t.position;
 			Vector3 heading = t.forward;
 			
-			float dir = Vector3.Angle(direction, heading);
+			float angle = Vector3.Angle(direction, heading);
 			Vector3 cross = Vector3.Cross(direction, heading);
 			// Vector3.Angle is unsigned; the sign of the cross product's y tells which side the
 			// target is on.
-			if(cross.y < 0) { dir = -dir; }
+			if(cross.y < 0) { angle = -angle; }
 			
 			float steer = 0.0f;
 			
 			// Maps the signed angle from -steerLockAtAngle..steerLockAtAngle to 1..-1, clamped;
 			// with 180, an angle of 90 gives 0.75, so steer -0.5.
-			steer = Mathf.InverseLerp(-steerLockAtAngle, steerLockAtAngle, dir);
+			steer = Mathf.InverseLerp(-steerLockAtAngle, steerLockAtAngle, angle);
 			steer = 1f - (steer * 2.0f);
 			
 			inputController.ApplyInput( steer, isReversing, isFlipped );
