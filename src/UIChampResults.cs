@@ -123,7 +123,7 @@ public class UIChampResults : MonoBehaviour {
 		
 		
 		
-		float _cashPerFrame = ((float)totalCash/(float)intervals);
+		float _cashPerFrame = ((float)totalCash/intervals);
 		if(_cashPerFrame < 1) _cashPerFrame = 1;
 		
 		int cashPerFrame = Mathf.RoundToInt(_cashPerFrame);

@@ -155,7 +155,7 @@ public class UIGarage : UIbaseclass {
 			return;
 		
 		// Running offset tweens are killed first so a new target does not fight a previous one.
-		Go.killAllTweensWithTarget( (object) gm.menuCar.carOffset );
+		Go.killAllTweensWithTarget( gm.menuCar.carOffset );
 		Go.to(gm.menuCar.carOffset.transform, 0.3f, new GoTweenConfig()
 			.localPosition(new Vector3( 0, -0.2f, 0.15f ))
 			.setEaseType(GoEaseType.EaseInOutQuad));
@@ -171,7 +171,7 @@ public class UIGarage : UIbaseclass {
 		if (!this.gameObject.activeInHierarchy)
 			return;
 		
-		Go.killAllTweensWithTarget( (object) gm.menuCar.carOffset );
+		Go.killAllTweensWithTarget( gm.menuCar.carOffset );
 		Go.to(gm.menuCar.carOffset.transform, 0.3f, new GoTweenConfig()
 			.localPosition(new Vector3( 0, -0.2f, 0.15f ))
 			.setEaseType(GoEaseType.EaseInOutQuad));
@@ -185,7 +185,7 @@ public class UIGarage : UIbaseclass {
 	
 	
 	public void ZoomInPaintBooth() {
-		Go.killAllTweensWithTarget( (object) gm.menuCar.carOffset );
+		Go.killAllTweensWithTarget( gm.menuCar.carOffset );
 		Go.to(gm.menuCar.carOffset.transform, 0.3f, new GoTweenConfig()
 			.localPosition(new Vector3( -0.2f, -0.6f, 0.15f ))
 			.setEaseType(GoEaseType.EaseInOutQuad));
@@ -206,7 +206,7 @@ public class UIGarage : UIbaseclass {
 	}
 	
 	public void ZoomOutPaintBooth() {
-		Go.killAllTweensWithTarget( (object) gm.menuCar.carOffset );
+		Go.killAllTweensWithTarget( gm.menuCar.carOffset );
 		Go.to(gm.menuCar.carOffset.transform, 0.3f, new GoTweenConfig()
 			.localPosition(new Vector3( 0, -0.2f, 0.15f ))
 			.setEaseType(GoEaseType.EaseInOutQuad));

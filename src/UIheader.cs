@@ -397,6 +397,6 @@ public class UIheader : UIbaseclass {
 	void onRaceSetupComplete() {
 		// The manager is looked up by object name once per race setup. This throws if no
 		// "_RaceManager" object exists.
-		raceManager = ((GameObject.Find("_RaceManager") as GameObject).GetComponent(typeof(Race_Manager)) as Race_Manager);
+		raceManager = (GameObject.Find("_RaceManager").GetComponent(typeof(Race_Manager)) as Race_Manager);
 	}
 }
