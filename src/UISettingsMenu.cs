@@ -23,8 +23,7 @@ public class UISettingsMenu : UIbaseclass {
 
 	public float getSteeringSetting() {
 		// Slider 0..1 maps linearly to steeringMin..steeringMax; 0.5 gives 1.25 with the defaults.
-		float val = Mathf.Lerp(steeringMin, steeringMax, steeringSlider.value);
-		return val;
+		return Mathf.Lerp(steeringMin, steeringMax, steeringSlider.value);
 	}
 	
 	public override void Open () {
