@@ -71,11 +71,11 @@ public class UISettingsMenu : UIbaseclass {
 	
 	void refreshControlScheme() {
 		// Only two schemes exist; other values leave the label unchanged.
-		switch ((int)controlScheme) {
-		case 0:
+		switch (controlScheme) {
+		case controlscheme.tiltSteering:
 			controls.text = "TILT ON";
 			break;
-		case 1:
+		case controlscheme.touchSteering:
 			controls.text = "TILT OFF";
 			break;
 		}
@@ -143,7 +143,7 @@ public class UISettingsMenu : UIbaseclass {
 	public void onControlsButton () {
 		// Cycles through the schemes, wrapping past 1 back to tiltSteering.
 		controlScheme = controlScheme + 1;
-		if ((int)controlScheme > 1) controlScheme = controlscheme.tiltSteering;
+		if (controlScheme > controlscheme.touchSteering) controlScheme = controlscheme.tiltSteering;
 		refreshControlScheme();
 	}
 	
