@@ -53,12 +53,12 @@ public class UIspResults : MonoBehaviour{
 
         // This total feeds the count-up animation; the finisher slots are filled after a win has
         // raised the level, so they price one level down then.
-        int trophies = gm.singlePlayer.getPrizeMoney(standing, 0);
+        int prizeMoney = gm.singlePlayer.getPrizeMoney(standing, 0);
         levelOffset = standing == 1 ? -1 : 0;
 
         // Started by name so the coroutine takes the int argument; the label is cleared to
         // transparent for the first 0.6 s.
-        StartCoroutine("PrizeMoneyAnim", trophies);
+        StartCoroutine("PrizeMoneyAnim", prizeMoney);
 
         ConfettiTexture.SetActive(true);
 
