@@ -88,15 +88,15 @@ public class UIplayerSlot : MonoBehaviour
             nameLabel.text = team.name.ToUpper();
         }
 
-		string nmText = team.num.getText();
+		string numberText = team.num.getText();
         
 
-		numberLabel.text = nmText;
+		numberLabel.text = numberText;
         numberLabel.color = team.num.fill;
         numberLabel.effectColor = team.num.inner;
 
         // Numbers with more than one character get a smaller label height so they fit the box.
-        if(nmText.Length > 1)
+        if(numberText.Length > 1)
         {
             numberLabel.height = 60;
         }
