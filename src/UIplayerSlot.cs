@@ -138,41 +138,41 @@ public class UIplayerSlot : MonoBehaviour
     /// </summary>
     public void DarkenSlot()
     {
-        var faceTextureColor = new Color();
+        var fadedColor = new Color();
 
         const float alpha = 0.3f;
-        faceTextureColor = photoSprite.color;
-        faceTextureColor.a = alpha;
-        photoSprite.color = faceTextureColor;
+        fadedColor = photoSprite.color;
+        fadedColor.a = alpha;
+        photoSprite.color = fadedColor;
 
 
-        faceTextureColor = nameLabel.color;
-        faceTextureColor.a = alpha;
-        nameLabel.color = faceTextureColor;
+        fadedColor = nameLabel.color;
+        fadedColor.a = alpha;
+        nameLabel.color = fadedColor;
 
-        faceTextureColor = gridNum.color;
-        faceTextureColor.a = alpha;
-        gridNum.color = faceTextureColor;
+        fadedColor = gridNum.color;
+        fadedColor.a = alpha;
+        gridNum.color = fadedColor;
 
-        faceTextureColor = winsLabel.color;
-        faceTextureColor.a = alpha;
-        winsLabel.color = faceTextureColor;
+        fadedColor = winsLabel.color;
+        fadedColor.a = alpha;
+        winsLabel.color = fadedColor;
 
-        faceTextureColor = pointsLabel.color;
-        faceTextureColor.a = alpha;
-        pointsLabel.color = faceTextureColor;
+        fadedColor = pointsLabel.color;
+        fadedColor.a = alpha;
+        pointsLabel.color = fadedColor;
 
-        faceTextureColor = backgroundSprite.color;
-        faceTextureColor.a = alpha;
-        backgroundSprite.color = faceTextureColor;
+        fadedColor = backgroundSprite.color;
+        fadedColor.a = alpha;
+        backgroundSprite.color = fadedColor;
 
-        faceTextureColor = boxSprite.color;
-        faceTextureColor.a = alpha;
-        boxSprite.color = faceTextureColor;
+        fadedColor = boxSprite.color;
+        fadedColor.a = alpha;
+        boxSprite.color = fadedColor;
 
-        faceTextureColor = numberLabel.color;
-        faceTextureColor.a = alpha;
-        numberLabel.color = faceTextureColor;
+        fadedColor = numberLabel.color;
+        fadedColor.a = alpha;
+        numberLabel.color = fadedColor;
     }
 
 
