@@ -307,8 +307,8 @@ public class UIplayerSlot : MonoBehaviour
             System.TimeSpan timeSpan = System.TimeSpan.FromSeconds(TimeValue);
             float Minutes = timeSpan.Minutes;
             float Seconds = timeSpan.Seconds;
-            string Milliseconds = (timeSpan.Milliseconds / 100).ToString();
-            timeString = Minutes.ToString("00") + ":" + Seconds.ToString("00") + "." + Milliseconds;
+            string Tenths = (timeSpan.Milliseconds / 100).ToString();
+            timeString = Minutes.ToString("00") + ":" + Seconds.ToString("00") + "." + Tenths;
         }
         
         return timeString;
