@@ -57,12 +57,12 @@ public class UIupgradeItem : MonoBehaviour {
 			
 			// The stat shown is interpolated between range.min and range.max at the slider
 			// fraction. For example, with min 100, max 230 and stage 13, it reads 230.
-			float tempVal = Mathf.Lerp(range.min, range.max, sliderValue);
+			float statValue = Mathf.Lerp(range.min, range.max, sliderValue);
 			if (range.useDecimal) {
-				statLabel.text = tempVal.ToString("0.0");
+				statLabel.text = statValue.ToString("0.0");
 			}
 			else{
-				statLabel.text = tempVal.ToString("0");
+				statLabel.text = statValue.ToString("0");
 			}
 		}
 	}
