@@ -61,8 +61,8 @@ public class UIRepairShop : MonoBehaviour {
 		gm.menuCar.Refresh();
 		for(int i = 0; i < items.Length; i++) {
 			float max = gm.carDamage[i].maxHealth;
-			float val = gm.carDamage[i].health;
-			float t = Mathf.InverseLerp(0, max, val);
+			float health = gm.carDamage[i].health;
+			float t = Mathf.InverseLerp(0, max, health);
 			// Panels under a quarter of their health get a red bar.
 			if(t < 0.25f) {
 				items[i].damageSlider.foregroundWidget.GetComponent<UISprite>().color = redColor;
@@ -71,13 +71,13 @@ public class UIRepairShop : MonoBehaviour {
 			}
 			items[i].damageSlider.value = t;
 			RefreshDamageMeter();
-			if(val == max) {
+			if(health == max) {
 				items[i].tickSprite.color = Color.white;
 			} else {
 				items[i].tickSprite.color = Color.clear;
 			}
 			float maxMph = 0; string speedText = string.Empty;
-			if(val < max) {
+			if(health < max) {
 				// The speed penalty grows with damage: maxMphLost 20 at t = 0.5 shows -10 MPH.
 				maxMph = Mathf.RoundToInt(gm.carDamage[i].maxMphLost*(1-t));
 			}
