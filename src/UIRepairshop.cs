@@ -160,8 +160,8 @@ public class UIRepairShop : MonoBehaviour {
 		panelHealth panel = getPanel(item);
 		// Cost is proportional to the missing fraction: maxCost 1000 at 30% damage costs 300,
 		// truncated to an int.
-		float n = (panel.maxHealth - panel.health)/panel.maxHealth;
-		float cost = Mathf.Lerp(0, panel.maxCost, n);
+		float damageFraction = (panel.maxHealth - panel.health)/panel.maxHealth;
+		float cost = Mathf.Lerp(0, panel.maxCost, damageFraction);
 		return (int)cost;
 	}
 	
