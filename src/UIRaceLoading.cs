@@ -41,86 +41,86 @@ public class UIRaceLoading : MonoBehaviour {
 	}
 	
 	public void OpenAs(RaceType mode) {
-		string h = string.Empty;
-		string s = string.Empty;
-		string p = string.Empty;
-		string s2 = string.Empty;
+		string heading = string.Empty;
+		string subheading = string.Empty;
+		string photo = string.Empty;
+		string status = string.Empty;
 		// Track numbers start at 1, while gm.tracks is indexed from 0.
 		int i = gm.team.track-1;
 		
 		switch(mode) {
 		case RaceType.hotLap:
-			h = gm.tracks[i].name.ToUpper() +"    HOT LAP SESSION";
-			s = "HOT LAP SESSION";
+			heading = gm.tracks[i].name.ToUpper() +"    HOT LAP SESSION";
+			subheading = "HOT LAP SESSION";
 			// The photo sprite name is built from the track number, e.g. "track 3".
-			p = "track "+gm.team.track;
-			s2 = FormatTimeWithDecimals(gm.tracks[i].hotLapBestTime);
+			photo = "track "+gm.team.track;
+			status = FormatTimeWithDecimals(gm.tracks[i].hotLapBestTime);
 			break;
 		case RaceType.practice:
-			h = gm.tracks[i].name.ToUpper() +"    PRACTICE SESSION";
-			s = "PRACTICE SESSION";
-			p = "track "+gm.team.track;
-			s2 = string.Empty;
+			heading = gm.tracks[i].name.ToUpper() +"    PRACTICE SESSION";
+			subheading = "PRACTICE SESSION";
+			photo = "track "+gm.team.track;
+			status = string.Empty;
 			break;
 		case RaceType.qualify:
-			h = gm.tracks[i].name.ToUpper() +"    QUALIFY SESSION";
-			s = "QUALIFY SESSION";
-			p = "track " + gm.team.track;
-			s2 = FormatTimeWithDecimals(gm.tracks[i].qualifyTime);
+			heading = gm.tracks[i].name.ToUpper() +"    QUALIFY SESSION";
+			subheading = "QUALIFY SESSION";
+			photo = "track " + gm.team.track;
+			status = FormatTimeWithDecimals(gm.tracks[i].qualifyTime);
 			break;
 		case RaceType.multiplayer:
-			h = gm.tracks[i].name.ToUpper() +"    MULTIPLAYER    " + gm.tracks[i].laps + " LAPS";
-			s =  gm.team.getTrackWinsText();
-			p = "track "+gm.team.track;
-			s2 = "$"+gm.multiplayer.GetCashPrize(1).ToString("N0")+" 1ST PRIZE";
+			heading = gm.tracks[i].name.ToUpper() +"    MULTIPLAYER    " + gm.tracks[i].laps + " LAPS";
+			subheading =  gm.team.getTrackWinsText();
+			photo = "track "+gm.team.track;
+			status = "$"+gm.multiplayer.GetCashPrize(1).ToString("N0")+" 1ST PRIZE";
 			break;
 		case RaceType.champ:
-			h = "CHAMPIONSHIP SEASON "+ gm.team.season +"    "+ gm.championship.laps +" LAPS";
-			s = "RACE " + gm.championship.round;
-			p = "track "+gm.team.track;
-			s2 = "$"+ gm.championship.prize.ToString("N0") +" SEASON PRIZE";
+			heading = "CHAMPIONSHIP SEASON "+ gm.team.season +"    "+ gm.championship.laps +" LAPS";
+			subheading = "RACE " + gm.championship.round;
+			photo = "track "+gm.team.track;
+			status = "$"+ gm.championship.prize.ToString("N0") +" SEASON PRIZE";
 			break;
 		}
-		fadeIn(h, s, p, s2);
+		fadeIn(heading, subheading, photo, status);
 	}
 	
 	public void OpenAs(SinglePlayerManager.Mode mode) {
-		string h = string.Empty;
-		string s = string.Empty;
-		string p = string.Empty;
-		string s2 = string.Empty;
+		string heading = string.Empty;
+		string subheading = string.Empty;
+		string photo = string.Empty;
+		string status = string.Empty;
 		int i = gm.team.track-1;
-		int n = 0;
+		int level = 0;
 		
 		switch(mode) {
 		case SinglePlayerManager.Mode.ladder:
-			n = gm.tracks[i].ladderLevel;
-			h = gm.tracks[i].name.ToUpper() +"  LADDER  " + gm.singlePlayer.trackSettings[i].ladder.laps + " LAPS";
-			s = "LEVEL "+ n;
-			p = "track "+gm.team.track;
-			s2 = "$"+gm.singlePlayer.trackSettings[i].ladder.getPrize(1, n).ToString()+" 1ST PRIZE";
+			level = gm.tracks[i].ladderLevel;
+			heading = gm.tracks[i].name.ToUpper() +"  LADDER  " + gm.singlePlayer.trackSettings[i].ladder.laps + " LAPS";
+			subheading = "LEVEL "+ level;
+			photo = "track "+gm.team.track;
+			status = "$"+gm.singlePlayer.trackSettings[i].ladder.getPrize(1, level).ToString()+" 1ST PRIZE";
 			break;
 		case SinglePlayerManager.Mode.endurance:
 
-			n = gm.tracks[i].enduranceLevel;
-			h = gm.tracks[i].name.ToUpper() +"  ENDURANCE  " + gm.singlePlayer.trackSettings[i].endurance.laps + " LAPS";
-			s = "LEVEL "+ n;
-			p = "track "+gm.team.track;
-			s2 = "$"+gm.singlePlayer.trackSettings[i].endurance.getPrize(1, n).ToString()+" 1ST PRIZE";
+			level = gm.tracks[i].enduranceLevel;
+			heading = gm.tracks[i].name.ToUpper() +"  ENDURANCE  " + gm.singlePlayer.trackSettings[i].endurance.laps + " LAPS";
+			subheading = "LEVEL "+ level;
+			photo = "track "+gm.team.track;
+			status = "$"+gm.singlePlayer.trackSettings[i].endurance.getPrize(1, level).ToString()+" 1ST PRIZE";
 			break;
 		case SinglePlayerManager.Mode.regulation:
 			difficultyType difficulty = gm.singlePlayer.trackSettings[i].regulation.Difficulty;
 			// Laps and prize depend on the difficulty currently set for the track, indexed by the
 			// enum value.
 			int laps = gm.singlePlayer.trackSettings[i].regulation.perDifficultySettings[(int)difficulty].laps;
-			h = gm.tracks[i].name.ToUpper() +"  REGULATION  " + laps + " LAPS";
-			s = difficulty.ToString().ToUpper();
-			p = "track "+gm.team.track;
+			heading = gm.tracks[i].name.ToUpper() +"  REGULATION  " + laps + " LAPS";
+			subheading = difficulty.ToString().ToUpper();
+			photo = "track "+gm.team.track;
 			int prize = gm.singlePlayer.trackSettings[i].regulation.perDifficultySettings[(int)difficulty].getPrizeForStanding(1);
-			s2 = "$"+prize.ToString()+" 1ST PRIZE";
+			status = "$"+prize.ToString()+" 1ST PRIZE";
 			break;
 		}
-		fadeIn (h, s, p, s2);
+		fadeIn (heading, subheading, photo, status);
 	}
 	
 	void fadeIn (string headingText, string subheadingText, string photoSpritename, string statusText) {
