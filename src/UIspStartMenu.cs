@@ -65,9 +65,9 @@ public class UIspStartMenu : MonoBehaviour {
 		}else{
 			for (int i = 0; i < 8; i++)
 			{
-				teamClass bot = gm.singlePlayer.racers[i];
+				teamClass racer = gm.singlePlayer.racers[i];
 				
-				playerItems[i].FillSlot(bot, i);
+				playerItems[i].FillSlot(racer, i);
 			}
 		}
 
